@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component.
+/// </summary>
+public class GameCenterBinding : MonoBehaviour
+{
+
+	
+}

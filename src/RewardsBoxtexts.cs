@@ -1,0 +1,130 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+
+public class RewardsBoxtexts : MonoBehaviour 
+{	
+	// Fields
+    // buttons
+    public UIButton EndMenuButton;
+    public SpriteText m_RewardsTitle;
+    public SpriteText[] m_RewardsTitleArray;
+
+    public SpriteText[] m_RewardsArray;
+	private float m_fWaitingTime = 0.75f;
+    private float m_fWaitingTitleTime = 0.25f;
+
+	// Methods
+	public IEnumerator ShowRewardsMenu(IList<string> ilChangePlayerRewards)
+	{	
+		int[] ntSizeOfArray = new int[2];
+		((Component)transform.parent.FindChild( "EndBoxPanel" )).gameObject.SetActiveRecursively(false);
+		gameObject.SetActiveRecursively(true);
+		Color invisible = new Color(1f,1f,1f,0);
+		EndMenuButton.gameObject.SetActiveRecursively(false);
+        m_RewardsTitle.SetColor(invisible);
+		foreach(SpriteText spriteToSet in m_RewardsArray)
+		{
+			spriteToSet.SetColor(invisible);
+		}
+		foreach(SpriteText titleSpriteToSet in m_RewardsTitleArray)
+		{
+			titleSpriteToSet.SetColor(invisible);
+		}
+		yield return new WaitForSeconds(m_fWaitingTitleTime);
+        
+        // Show title
+        m_RewardsTitle.SetColor(Color.white);
+		EndMenuButton.gameObject.SetActiveRecursively(true);
+		if(!Application.isEditor)
+		Screen.showCursor = true;
+		
+		yield return new WaitForSeconds(m_fWaitingTitleTime);
+        ntSizeOfArray = DisplayRewards(ilChangePlayerRewards);
+		
+		if( ilChangePlayerRewards != null )
+		{
+			for(int i = 0; i < ntSizeOfArray[1]; ++ i)
+			{
+				// Skip time when clicked on screen
+				if(Input.GetMouseButtonDown(0))
+				{
+					m_fWaitingTime = 0.0f;
+				}
+				yield return new WaitForSeconds(m_fWaitingTime);
+				// The title and value counts can differ, so each reveal checks its own bound.
+				if(i < ntSizeOfArray[0])
+				{
+					m_RewardsTitleArray[i].SetColor(Color.white);
+				}
+				yield return new WaitForSeconds(m_fWaitingTime);
+				if(i < ntSizeOfArray[1])
+				{
+					m_RewardsArray[i].SetColor(Color.white);
+				}
+			}
+		}
+		
+		yield return null;
+    }
+	
+    /// <summary>
+    /// Returns the number of titles and the number of values written, in that order.
+    /// </summary>
+    private int[] DisplayRewards(IList<string> ilChangePlayerRewards)
+    {
+        int size;
+        int nTitleArrayCounter = 0;
+        int nTextArrayCounter = 0;
+        int nFirstDisplay = -1;
+        int nSecondDisplay = -1;
+        int nSecondSecondDisplay = -1;
+        
+        string[] strTextTemp = new string[4];
+        
+        if( ilChangePlayerRewards != null )
+            size = ilChangePlayerRewards.Count;
+        else
+            size = 0;
+        
+        SpriteText[] TempArray = new SpriteText[size];
+        int[] tabArrayOutcome = new int[2];
+
+        for (int i = 0; i < size; i++)
+        {
+            // A null reward does not advance nFirstDisplay, so the check against
+            // nSecondSecondDisplay skips it. The following entries then pack into the next free
+            // slot.
+            if (ilChangePlayerRewards[i] != null)
+                nFirstDisplay++;
+
+            nSecondDisplay++;
+
+            if (nSecondDisplay < 4 && nFirstDisplay != -1 && nSecondSecondDisplay != nFirstDisplay)
+            {
+                strTextTemp[nFirstDisplay] = m_RewardsTitleArray[nSecondDisplay].text;
+                strTextTemp[nFirstDisplay] = lwLangManager.GetInstance().GetString("str_end_" + strTextTemp[nFirstDisplay]);
+                 m_RewardsTitleArray[nFirstDisplay].text = strTextTemp[nFirstDisplay];
+                nTitleArrayCounter++;
+            }
+
+            if (nSecondDisplay < 8 && nFirstDisplay != -1 && nSecondSecondDisplay != nFirstDisplay)
+			{
+                m_RewardsArray[i].text = ilChangePlayerRewards[i].ToString();
+			    TempArray[nFirstDisplay] = m_RewardsArray[nFirstDisplay];
+                TempArray[nFirstDisplay].text = m_RewardsArray[nSecondDisplay].text;
+                nTextArrayCounter++;
+            }
+
+            nSecondSecondDisplay = nFirstDisplay;
+        }
+		
+		// The value array is replaced by the packed copy, which has one slot for each reward
+		// passed in.
+		m_RewardsArray = TempArray;
+        tabArrayOutcome[0] = nTitleArrayCounter;
+        tabArrayOutcome[1] = nTextArrayCounter;
+        return tabArrayOutcome;
+    }
+}
