@@ -11,7 +11,8 @@ public enum SceneMode
 	WorldMap,
 	Intro,
 	Outro,
-	TestCompat
+	TestCompat,
+	Trailer
 }
 
 [AddComponentMenu("Crazy Cars/Core/Entry Point")]
@@ -47,6 +48,7 @@ public class EntryPoint : MonoBehaviour {
 				break;
 			case SceneMode.Race:
 				gameState = gameObject.AddComponent<GameState>();
+				singleton.gameState = gameState;
 				break;
             case SceneMode.Loading:
                 break;

@@ -1209,6 +1209,10 @@ public class RootMenu : MonoBehaviour
 			yield return null;
 		}
 	}
+	public void StartChangeCarCameraInGarage(CAMERAVIEW view)
+	{
+		StartChangeCarCameraInGarage((int)view, -1);
+	}
 	public void StartChangeCarCameraInGarage(int nNumCategory, int nNumUpgrade)
 	{
 		StopCoroutine("ChangeCarCameraInGarage");

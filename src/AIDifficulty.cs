@@ -1,0 +1,6 @@
+public enum AIDifficulty
+{
+	Easy,
+	Normal,
+	Hard
+}

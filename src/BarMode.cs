@@ -1,0 +1,7 @@
+public enum BarMode
+{
+	Lang,
+	BrakeLights,
+	Sticker,
+	Upgrade
+}

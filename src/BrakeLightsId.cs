@@ -1,0 +1,5 @@
+public enum BrakeLightsId
+{
+	NORMAL,
+	HEART
+}

@@ -1,0 +1,7 @@
+public enum CAMERAVIEW
+{
+	NONE = -1,
+	UPGRADE = 0,
+	BRAKE_LIGHTS = 1,
+	STICKERS = 2
+}

@@ -1,0 +1,6 @@
+public enum DifficultyLevel
+{
+	EASY = 0,
+	NORMAL = 1,
+	HARD = 2
+}

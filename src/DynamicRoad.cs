@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The road frame at a path index: road position, direction, normal and right, and a position's
+/// lateral distance from the road along the right direction.
+/// </summary>
+public class DynamicRoad
+{
+	#region VARIABLES
+	public Vector3 m_v3CurrentWorldRoadPos = Vector3.zero;
+	public Vector3 currentWorldRoadDirection = Vector3.forward;
+	public Vector3 m_v3CurrentWorldRoadNormal = Vector3.up;
+	public Vector3 m_v3CurrentWorldRoadRightDir = Vector3.right;
+	public float m_fLateralRoadPos = 0.0f;
+	#endregion
+
+	#region PUBLIC_FUNCTIONS
+	/// <summary>
+	/// fPathIndex is a global path index; the frame is interpolated between its two path points.
+	/// </summary>
+	public void UpdateRoad(Vector3 v3Pos, float fPathIndex)
+	{
+		NeverEndingPath path = GameSingleton.Instance.pathAdapter;
+		int nSubdivisionCount = 1 << path.VisualSubdivisionLevel;
+		int nControlPoint = Mathf.FloorToInt(fPathIndex / nSubdivisionCount);
+		Vector3 v3Offset;
+		Transform pathTr;
+		// Point 1 of the wrapper is the control point itself.
+		IList<PathPoint> points = path.GetWrapperForLevel(nControlPoint, 2, path.VisualSubdivisionLevel, out v3Offset, out pathTr);
+		float fLocalIndex = fPathIndex - nControlPoint * nSubdivisionCount + 1.0f;
+		int nIndex = (int)fLocalIndex;
+		float fFactor = fLocalIndex - nIndex;
+		PathPoint start = points[nIndex];
+		PathPoint end = points[nIndex + 1];
+
+		m_v3CurrentWorldRoadPos = v3Offset + pathTr.position + Vector3.Lerp(start.v3Position, end.v3Position, fFactor);
+		currentWorldRoadDirection = Vector3.Lerp(start.v3Tangent, end.v3Tangent, fFactor).normalized;
+		m_v3CurrentWorldRoadNormal = Vector3.Lerp(start.v3Normal, end.v3Normal, fFactor).normalized;
+		m_v3CurrentWorldRoadRightDir = -Vector3.Lerp(start.v3Left, end.v3Left, fFactor).normalized;
+		m_fLateralRoadPos = Vector3.Dot(v3Pos - m_v3CurrentWorldRoadPos, m_v3CurrentWorldRoadRightDir);
+	}
+	#endregion
+}

@@ -1,0 +1,8 @@
+public enum Environment
+{
+	Beach,
+	City,
+	Country,
+	Desert,
+	Mountain
+}

@@ -1,0 +1,7 @@
+public enum FF_CollectibleType
+{
+	Collectible0,
+	Collectible1,
+	Collectible2,
+	Collectible3
+}

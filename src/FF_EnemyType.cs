@@ -1,0 +1,6 @@
+public enum FF_EnemyType
+{
+	KAMIKAZE = 0,
+	SHOOTER,
+	BOSS
+}

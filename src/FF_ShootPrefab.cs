@@ -1,0 +1,4 @@
+public enum FF_ShootPrefab
+{
+	Bullet
+}

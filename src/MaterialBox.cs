@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MaterialBox : MonoBehaviour
+{
+	public Material[] decorMatArray;
+}

@@ -1,0 +1,10 @@
+public enum MenuType
+{
+	Solo = 0,
+	Play,
+	World,
+	Garage,
+	Option,
+	Record,
+	MultiSolo
+}

@@ -1,0 +1,6 @@
+public enum PathDirection
+{
+	None,
+	Forwards,
+	Backwards
+}

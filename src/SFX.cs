@@ -1,0 +1,10 @@
+public enum SFX
+{
+	Back,
+	Validate,
+	Rollover,
+	Volume,
+	LogoFlight,
+	LogoCrash,
+	ChangeCar
+}

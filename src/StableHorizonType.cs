@@ -1,0 +1,7 @@
+public enum StableHorizonType
+{
+	NONE,
+	DIRECT,
+	CONTINOUS,
+	THRESHOLD
+}

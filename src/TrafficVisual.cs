@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrafficVisual : MonoBehaviour
+{
+	public TrafficVehicleBase vehicle;
+}

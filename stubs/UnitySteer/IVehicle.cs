@@ -1,0 +1,7 @@
+// Stands in for the UnitySteer steering library's vehicle interface.
+namespace UnitySteer.Helpers
+{
+	public interface IVehicle
+	{
+	}
+}

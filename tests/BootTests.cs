@@ -1,0 +1,261 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 1 (boot), 2 (logos), 3 (intro video), 22 (leaderboards), 23 (goal texts), 29 (assets); the save game and sound of the context.
+public class BootTests
+{
+	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
+
+	static AudioSource Music()
+	{
+		return Ctx.GetComponents<AudioSource>()[0];
+	}
+
+	[Fact]
+	public void BootInMenuModeLoadsEverythingPlaysMusicAndKeepsOneLoadingScreen()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot(SceneMode.Menu);
+		GameSingleton singleton = GameSingleton.Instance;
+		Assert.NotNull(singleton.assetHolder);
+		Assert.NotNull(singleton.config);
+		Assert.Equal(300, Shader.globalMaximumLOD);
+		Assert.True(Ctx.IsSaveDataLoaded());
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
+		Assert.Equal("MenuMusic", Music().clip.name);
+		Assert.True(Music().isPlaying);
+
+		EngineHost.RegisterScene("Other", () => new GameObject("EntryPoint").AddComponent<EntryPoint>().sceneMode = SceneMode.Logo);
+		Application.LoadLevel("Other");
+		EngineHost.Run(1f);
+		Assert.Equal("Other", Application.loadedLevelName);
+		Assert.Single(Object.FindObjectsOfType(typeof(Loading)));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void BootInRaceModeGivesTheSingletonTheGameState()
+	{
+		EngineHost.Reset();
+		EntryPoint entry = TestUtil.Boot(SceneMode.Race);
+		Assert.NotNull(entry.gameState);
+		Assert.Same(entry.gameState, GameSingleton.Instance.gameState);
+	}
+
+	[Fact]
+	public void BootInLogoModePlaysNoMusicAndLaunchesThePartnerScene()
+	{
+		EngineHost.Reset();
+		EntryPoint entry = TestUtil.Boot(SceneMode.Logo);
+		Assert.True(Ctx.IsSaveDataLoaded());
+		Assert.Null(Music().clip);
+		entry.LaunchLogosPartnerScene();
+		EngineHost.Frame();
+		Assert.Equal("LogosPartner", Application.loadedLevelName);
+	}
+
+	[Theory]
+	[InlineData(5, 400, false)]
+	[InlineData(0, 200, true)]
+	public void ShaderLodAndLowPlatformFollowTheQualityLevel(int nQuality, int nLod, bool bLow)
+	{
+		EngineHost.Reset();
+		QualitySettings.SetQualityLevel(nQuality);
+		Assert.NotNull(GameSingleton.Instance);
+		Assert.Equal(nLod, Shader.globalMaximumLOD);
+		Assert.Equal(bLow, GameContext.LOW_PLATFORM);
+		GameContext.LOW_PLATFORM = false;
+	}
+
+	[Fact]
+	public void LogosShowThreeSecondsEachClickSkipsThenTheTrailerScene()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("VideoPCTrailer", () => { });
+		Transform scene = TestUtil.LoadScene("LogoScene").transform;
+		Renderer logo0 = scene.Find("Logos/Logo0").renderer, logo1 = scene.Find("Logos/Logo1").renderer;
+		EngineHost.RunUntil(() => logo0.enabled, 1f);
+		Assert.False(logo1.enabled);
+		EngineHost.Run(2.5f);
+		Assert.True(logo0.enabled && !logo1.enabled);
+		EngineHost.Run(0.6f);
+		Assert.True(!logo0.enabled && logo1.enabled);
+		TestUtil.Click();
+		EngineHost.Run(0.1f);
+		Assert.Equal("VideoPCTrailer", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void PartnerLogoSceneIsSkippedOffPartnerBuilds()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("VideoPCTrailer", () => { });
+		GameObject prefab = EngineHost.LoadPrefabFile(Path.Combine(System.AppContext.BaseDirectory, "Data", "LogoScene.json"));
+		prefab.transform.Find("Logos").GetComponent<Logos>().m_bIsPartnerLogo = true;
+		Object.Instantiate(prefab);
+		EngineHost.Frame();
+		Assert.Equal("VideoPCTrailer", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void IntroVideoPlaysAClickStopsItThenLogos()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("Logos", () => { });
+		Transform scene = TestUtil.LoadScene("VideoScene").transform;
+		VideoPlayer player = scene.Find("Video").GetComponent<VideoPlayer>();
+		EngineHost.Run(1f);
+		Assert.True(player.IsPlayingVideo() && player.m_sound.isPlaying);
+		TestUtil.Click();
+		Assert.False(player.IsPlayingVideo() || player.m_sound.isPlaying);
+		EngineHost.Frame();
+		Assert.Equal("Logos", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TrailerVideoEndsOnTheMenu()
+	{
+		EngineHost.Reset();
+		EngineHost.RegisterScene("menu", () => { });
+		Transform scene = TestUtil.LoadScene("VideoScene").transform;
+		scene.Find("EntryPoint").GetComponent<EntryPoint>().sceneMode = SceneMode.Trailer;
+		EngineHost.Run(9f);
+		Assert.Equal("", Application.loadedLevelName);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu", 2f));
+	}
+
+	[Fact]
+	public void LeaderBoardIdsAndGameCenter()
+	{
+		EngineHost.Reset();
+		lwLeaderBoard.ShownLeaderBoards.Clear();
+		Assert.Equal("grp.FireForget.01", GameSingleton.GetLeaderBoardID(0, 0));
+		GameSingleton.ShowLeaderBoardID(2, 1);
+		Assert.Equal(new[] { "grp.FireForget.13" }, lwLeaderBoard.ShownLeaderBoards);
+		GameContext.MASTER_VERSION = false;
+		Assert.Equal("FireForget.03", GameSingleton.GetLeaderBoardID(2, 1));
+		GameContext.MASTER_VERSION = true;
+	}
+
+	[Theory]
+	[InlineData(RaceGoal.Ranking, 3f, "Finish in position 3 or better")]
+	[InlineData(RaceGoal.RaceTime, 83.456f, "Finish in under 01:23.45")]
+	[InlineData(RaceGoal.MaxCrashCount, 2f, "Crash no more than 2 times")]
+	[InlineData(RaceGoal.TotalDriftCash, 500f, "Earn 500 drift cash")]
+	[InlineData(RaceGoal.TotalJumpCash, 400f, "Earn 400 jump cash")]
+	[InlineData(RaceGoal.TotalTruckCount, 4f, "Hit 4 trucks")]
+	[InlineData(RaceGoal.TotalSmokeCash, 300f, "Earn 300 smoke cash")]
+	[InlineData(RaceGoal.TotalStickCash, 200f, "Earn 200 stick cash")]
+	[InlineData(RaceGoal.TotalDodgeCash, 100f, "Earn 100 dodge cash")]
+	[InlineData(RaceGoal.SingleDriftCash, 50f, "Earn 50 cash in a single drift")]
+	[InlineData(RaceGoal.SingleJumpCash, 60f, "Earn 60 cash in a single jump")]
+	[InlineData(RaceGoal.TotalCash, 9000f, "Earn 9000 cash in total")]
+	[InlineData(RaceGoal.PoliceWithoutCrash, 5f, "Pass 5 police cars without crashing")]
+	public void GoalTexts(RaceGoal goal, float fValue, string sText)
+	{
+		EngineHost.Reset();
+		Assert.Equal(sText, new Goal { goal = goal, value = fValue }.GetDescription());
+	}
+
+	[Fact]
+	public void AssetLookupsAndOutOfRangePresetGivesPresetZero()
+	{
+		EngineHost.Reset();
+		AssetHolder ah = AssetHolder.get();
+		Assert.Equal("MenuMusic", ah.GetAmbianceSound((int)Ambiance.MENU).name);
+		Assert.Null(ah.GetAmbianceSound(5));
+		Assert.NotNull(ah.GetSoundBox());
+		Assert.Equal(3, ah.GetTrackCount());
+		Assert.Equal("RaceConfigRun/2", ah.GetFreeRunConfig(2).name);
+		Assert.NotNull(ah.GetCupConfig(0));
+		Assert.Equal(new[] { 0, 1, 2 }, GameSingleton.Instance.config.trackOrderArray);
+		Assert.Equal(10, GameSingleton.Instance.config.conflictToTrackArray.Length);
+
+		GameObject[] presets = { new GameObject("P0"), new GameObject("P1") };
+		FF_EnemyPreset p0 = presets[0].AddComponent<FF_EnemyPreset>();
+		presets[1].AddComponent<FF_EnemyPreset>();
+		ah.m_enemyPresetPrefabArray = presets;
+		Assert.Same(p0, ah.GetEnemyPreset(7));
+		Assert.Null(ah.GetEnemyPreset(-1));
+	}
+
+	[Fact]
+	public void NewPlayerSaveSurvivesARestartOfTheContext()
+	{
+		EngineHost.Reset();
+		Assert.True(GameContext.IsFreemiumVersion());
+		TestUtil.Boot();
+		Assert.False(Ctx.IsPlayerNameValidated());
+		Assert.True(Ctx.IsCarUnlocked(0) && !Ctx.IsCarUnlocked(1));
+		ScoreData scores = Ctx.GetSaveGame().scoreData;
+		Assert.Equal(30, scores.entries.Length);
+		Assert.All(scores.entries, t => Assert.Equal(ScoreData.MAX_ENTRIES, t.Count(e => !e.bIsPlayerScore && e.nScore > 0)));
+
+		Ctx.SetPlayerName("Zed");
+		Ctx.ValidatePlayerName();
+		Ctx.SetMusicVolume(0.25f);
+		Ctx.ToggleFlightUpDownInversed();
+		Ctx.selectedCar = 2;
+		Ctx.SetCurrentCarBrakeLightsId(4);
+
+		Object.Destroy(GameSingleton.Instance.gameObject);
+		EngineHost.Frame();
+		TestUtil.Boot();
+		Assert.Equal("Zed", Ctx.GetPlayerName());
+		Assert.True(Ctx.IsPlayerNameValidated() && Ctx.IsFlightUpDownInversed() && !Ctx.IsStraightHorizon());
+		Assert.Equal(0.25f, Ctx.GetBgmVolume());
+		Assert.Equal(0.25f, Music().volume);
+		Assert.Equal(0, Ctx.GetCurrentCarBrakeLightsId());
+		Ctx.selectedCar = 2;
+		Assert.Equal(4, Ctx.GetCurrentCarBrakeLightsId());
+	}
+
+	[Fact]
+	public void ReinitializedSaveIsANewPlayers()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot();
+		Ctx.SetPlayerName("Zed");
+		Ctx.ValidatePlayerName();
+		Ctx.SetSfxVolume(0.5f);
+		Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore = true;
+		Ctx.Reinitialize();
+		Assert.Equal("Player", Ctx.GetPlayerName());
+		Assert.False(Ctx.IsPlayerNameValidated());
+		Assert.Equal(1f, Ctx.GetSfxVolume());
+		Assert.False(Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore);
+		Assert.Contains("\"bPlayerNameValidated\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
+	}
+
+	[Fact]
+	public void SoundEffectsVolumeRatioPauseAndUnlockCheat()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot();
+		AudioSource sfx = Ctx.GetComponents<AudioSource>()[1];
+		Ctx.SetSfxVolume(0.5f);
+		Ctx.PlaySFX(SFX.Validate);
+		Assert.Equal("Validate", sfx.clip.name);
+		Assert.Equal(0.5f, sfx.volume);
+		Ctx.PlayOneShotSFX(SFX.Back);
+		Assert.Equal("PlayOneShot Back", sfx.log.Last());
+
+		Ctx.SetVolumeRatio(0.5f, 0f);
+		Assert.Equal(0.5f, Music().volume);
+		Ctx.TogglePause(true);
+		Assert.True(GameContext.isPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Ctx.SetVolumeRatio(1f, 1f);
+		EngineHost.Run(0.5f);
+		Assert.InRange(Music().volume, 0.6f, 0.9f);
+		EngineHost.Run(0.6f);
+		Assert.Equal(1f, Music().volume);
+		Ctx.TogglePause(false);
+		Assert.False(GameContext.isPaused);
+
+		Ctx.m_bUnlockCheat = true;
+		Assert.True(Ctx.IsCarUnlocked(3));
+	}
+}

@@ -1,0 +1,306 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Jobs 4-10, 25, 26: the main menu from RootMenu.Start, in the menu scene kept as data (Data/MenuScene.json).
+public class MenuTests : IDisposable
+{
+	// No script may have thrown during a test.
+	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
+
+	static Transform s_scene;
+	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
+	static RootMenu Root { get { return Find<RootMenu>("RootMenu"); } }
+	static T Find<T>(string path) where T : Component { return s_scene.Find(path).GetComponent<T>(); }
+	static GameObject Go(string path) { return s_scene.Find(path).gameObject; }
+	static bool Shown(string path) { return Go(path).renderer.enabled; }
+
+	/// <summary>
+	/// Loads the menu scene and runs its start sequence. setup gets the context first; bNamed starts
+	/// from a save whose player name is validated, so the first-start popup stays shut.
+	/// </summary>
+	public static Transform LoadMenu(bool bNamed = true, Action<GameContext> setup = null)
+	{
+		EngineHost.Reset();
+		if (setup != null) setup(Ctx);
+		if (bNamed)
+		{
+			Ctx.InitSaveData();
+			Ctx.ValidatePlayerName();
+		}
+		s_scene = ((GameObject)GameObject.Instantiate(EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", "MenuScene.json")))).transform;
+		EngineHost.Run(8f);
+		return s_scene;
+	}
+
+	public static void Click(string path, float fRun = 2.2f) { Click(Find<UIButton>(path), fRun); }
+
+	public static void Click(UIButton btn, float fRun)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = btn.whenToInvoke;
+		btn.OnInput(ref ptr);
+		EngineHost.Run(fRun);
+	}
+
+	static void Back()
+	{
+		Input.PressButton("Back");
+		EngineHost.Run(2.2f);
+	}
+
+	static float CamDistTo(int nPose)
+	{
+		return (Find<Camera>("CarCamera").transform.localPosition - s_scene.Find("CamPos/" + nPose).localPosition).magnitude;
+	}
+
+	[Fact]
+	public void StartSequenceThenPagesBackButtonsAndBackKey()
+	{
+		LoadMenu();
+		Assert.False(Shown("Fader"));
+		Assert.True(Shown("Bumper/BumperFireForgetOn") && Shown("Bumper/BumperSubtitleOn"));
+		Assert.Equal((int)MenuType.Solo, Root.nCurrentFocus);
+		Assert.True(Shown("Solo/1_Play"));
+		Assert.False(Shown("Play/Solo"));
+
+		Click("Solo/1_Play");
+		Assert.Equal((int)MenuType.Play, Root.nCurrentFocus);
+		Assert.False(Shown("Solo/1_Play"));
+		Click("Play/Solo");
+		Assert.Equal((int)MenuType.World, Root.nCurrentFocus);
+		Assert.Equal(RaceMode.FreeRun, Ctx.raceMode);
+		Assert.True(Shown("Map/TextLine/Text"));
+		Assert.True(CamDistTo(9) < 0.01f);
+		Back();
+		Assert.Equal((int)MenuType.Play, Root.nCurrentFocus);
+		Assert.False(Shown("Map/TextLine/Text"));
+		Back();
+		Assert.Equal((int)MenuType.Solo, Root.nCurrentFocus);
+		Click("Solo/2_Records");
+		Click("Record/BackRecords");
+		Assert.Equal((int)MenuType.Solo, Root.nCurrentFocus);
+	}
+
+	[Fact]
+	public void LeavingTheGarageOnALockedCarSelectsTheLastUnlockedOne()
+	{
+		LoadMenu(true, c => c.selectedCar = 1);
+		Assert.NotNull(Root.m_PlayerCars[1].GetComponentInChildren<WireFrame>());
+		Assert.Null(Root.m_PlayerCars[0].GetComponentInChildren<WireFrame>());
+		Click("Solo/3_Garage");
+		Assert.Equal((int)MenuType.Garage, Root.nCurrentFocus);
+		Click("Garage/BackTitle");
+		Assert.Equal(0, Ctx.selectedCar);
+		Assert.True(Root.m_PlayerCars[0].active);
+		Assert.False(Root.m_PlayerCars[1].active);
+	}
+
+	[Fact]
+	public void BackFromAFreeRunOpensTheWorldMap()
+	{
+		LoadMenu(true, c => c.m_bGetToCorrectRaceMenu = true);
+		Assert.Equal((int)MenuType.World, Root.nCurrentFocus);
+		Assert.False(Ctx.m_bGetToCorrectRaceMenu);
+		Assert.True(Shown("World/BackSolo"));
+		Assert.False(Shown("Solo/1_Play"));
+	}
+
+	[Fact]
+	public void PlayerNameOnFirstStartThenFromThePseudoButton()
+	{
+		LoadMenu(false);
+		PlayerNameTextField popup = PlayerNameTextField.GetInstance();
+		Assert.Equal("New player", popup.m_titleText.Text);
+		Assert.Same(popup.m_textField, UIManager.instance.FocusObject);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, Find<UIButton>("Solo/1_Play").controlState);
+		Input.SetInputString("\b\b\b\b\b\bAce\n");
+		EngineHost.Run(0.5f);
+		Assert.False(PlayerNameTextField.IsPopupOpened());
+		Assert.True(Ctx.IsPlayerNameValidated());
+		Assert.Equal("Ace", Find<SpriteText>("PlayerPanel/Name").Text);
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, Find<UIButton>("Solo/1_Play").controlState);
+
+		Click("Solo/Pseudo", 0.1f);
+		PlayerNameTextField.GetInstance().m_textField.Text = "";
+		Click(PlayerNameTextField.GetInstance().m_okButton, 0.1f);
+		Assert.Equal("Ace", Ctx.GetPlayerName());
+		Click("Solo/Pseudo", 0.1f);
+		PlayerNameTextField.GetInstance().m_textField.Text = "Bob";
+		Click(PlayerNameTextField.GetInstance().m_okButton, 0.1f);
+		Assert.False(PlayerNameTextField.IsPopupOpened());
+		Assert.Equal("Bob", Find<SpriteText>("PlayerPanel/Name").Text);
+	}
+
+	[Fact]
+	public void OptionsSlidersToggleLanguagesControlsAndCredits()
+	{
+		LoadMenu();
+		Click("Solo/4_Options");
+		Find<UISlider>("Option/slider_bgm").Value = 0.25f;
+		Find<UISlider>("Option/slider_sfx").Value = 0.5f;
+		SaveGame save = SaveGame.FromJson(File.ReadAllText(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
+		Assert.Equal(0.25f, save.fBgmVolume);
+		Assert.Equal(0.5f, save.fSfxVolume);
+
+		PackedSprite toggle = Find<PackedSprite>("Option/FlightUpDown/Toggle");
+		Assert.Equal("Off", toggle.curAnim);
+		Click("Option/FlightUpDown", 0.1f);
+		Assert.True(Ctx.IsFlightUpDownInversed());
+		Assert.Equal("On", toggle.curAnim);
+
+		Click("Option/Languages", 0.5f);
+		Assert.True(Root.m_BottomBar.m_bIsVisible && Go("BottomBar/Lang").active);
+		Click("Option/Languages", 0.5f);
+		Assert.False(Root.m_BottomBar.m_bIsVisible || Go("BottomBar/Lang").active);
+
+		Click("Option/Controls", 0.1f);
+		Assert.True(FF_ControlsPopup.IsPopupOpened());
+		Back();
+		Assert.False(FF_ControlsPopup.IsPopupOpened());
+
+		Click("Option/Credits", 1f);
+		Assert.True(Go("Option/CreditsRoll").active);
+		Assert.Equal(0f, Find<SpriteText>("Option/Reinit/control_text").Color.a);
+		Back();
+		Assert.False(Go("Option/CreditsRoll").active);
+		Assert.Equal(1f, Find<SpriteText>("Option/Reinit/control_text").Color.a);
+		Click("Option/Credits", 3f);
+		Assert.False(Go("Option/CreditsRoll").active);
+		Assert.Equal(1f, Find<SpriteText>("Option/Reinit/control_text").Color.a);
+		Assert.Equal((int)MenuType.Option, Root.nCurrentFocus);
+	}
+
+	[Fact]
+	public void GarageBarsMoveTheCarCamera()
+	{
+		LoadMenu();
+		Click("Solo/3_Garage");
+		Assert.True(CamDistTo(3) < 0.01f);
+		Click("Garage/Paintings");
+		Assert.True(Go("BottomBar/BrakeLights").active);
+		Assert.True(CamDistTo(7) < 0.01f);
+		Click("Garage/Stickers");
+		Assert.True(Go("BottomBar/Sticker").active && !Go("BottomBar/BrakeLights").active);
+		Assert.True(CamDistTo(8) < 0.01f);
+		Click("Garage/Stickers");
+		Assert.False(Root.m_BottomBar.m_bIsVisible || Go("BottomBar/Sticker").active);
+		Assert.True(CamDistTo(3) < 0.01f);
+		Click("Garage/Upgrades");
+		Assert.True(Go("BottomBar/Upgrade").active);
+		Assert.True(CamDistTo(6) < 0.01f);
+	}
+
+	[Fact]
+	public void ReinitialiseAsksThenResetsOnYesOnly()
+	{
+		LoadMenu();
+		Click("Solo/4_Options");
+		Find<UISlider>("Option/slider_bgm").Value = 0.25f;
+		Click("Option/FlightUpDown", 0.1f);
+		Click("Option/Reinit", 0.1f);
+		Assert.True(Root.m_BuyPopup.IsPopupOpened);
+		Assert.Equal("Erase all your progress?", Find<SpriteText>("BuyPopup/Text").Text);
+		Click("BuyPopup/No", 0.1f);
+		Assert.False(Root.m_BuyPopup.IsPopupOpened);
+		Assert.Equal(0.25f, Ctx.GetBgmVolume());
+
+		Click("Option/Reinit", 0.1f);
+		Click("BuyPopup/Yes", 0.1f);
+		Assert.Equal(1f, Find<UISlider>("Option/slider_bgm").Value);
+		Assert.Equal("Off", Find<PackedSprite>("Option/FlightUpDown/Toggle").curAnim);
+		Assert.False(Ctx.IsPlayerNameValidated());
+		Assert.Equal("Player", Find<SpriteText>("PlayerPanel/Name").Text);
+		Assert.Equal("Your progress has been erased.", Find<SpriteText>("BuyPopup/Text").Text);
+		Click("BuyPopup/OK", 0.1f);
+		Assert.False(Root.m_BuyPopup.IsPopupOpened);
+	}
+
+	[Fact]
+	public void QuitAsksThenQuitsOnYesOnly()
+	{
+		LoadMenu();
+		Click("Solo/5_Quit", 0.1f);
+		Assert.True(Root.m_BuyPopup.IsPopupOpened);
+		Back();
+		Assert.False(Root.m_BuyPopup.IsPopupOpened || EngineHost.QuitRequested);
+		Click("Solo/5_Quit", 0.1f);
+		Click("BuyPopup/Yes", 0.1f);
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	static void Type(string sCode)
+	{
+		Input.SetInputString(sCode);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void EachCheatCodeDoesItsToggle()
+	{
+		LoadMenu();
+		Assert.True(Shown("BottomBar/BrakeLights/Heart/Lock"));
+		Type("unlock_all");
+		Assert.True(Ctx.m_bUnlockCheat);
+		Assert.False(Shown("BottomBar/BrakeLights/Heart/Lock"));
+		Renderer brakeLights = Root.m_PlayerCars[0].transform.Find("BrakeLights").renderer;
+		Type("heart_brakelights");
+		Assert.Equal((int)BrakeLightsId.HEART, Ctx.GetCurrentCarBrakeLightsId());
+		Assert.Equal("BrakeLightsHeart", brakeLights.sharedMaterial.name);
+		Type("heart_brakelights");
+		Assert.Equal("BrakeLightsNormal", brakeLights.sharedMaterial.name);
+		foreach (string s in new string[] { "menu_light0:Decor/Lights/Light", "menu_light1:Decor/Lights/WorldMapLight", "menu_fog:Fog", "version:Version" })
+		{
+			GameObject go = Go(s.Split(':')[1]);
+			bool bWas = go.active;
+			Type(s.Split(':')[0]);
+			Assert.NotEqual(bWas, go.active);
+		}
+		Type("menu_car");
+		Assert.False(Root.m_PlayerCars[0].active);
+		Type("menu_bkg");
+		Assert.False(Go("Bkg").active);
+		EngineHost.Frame();
+		Assert.Null(s_scene.Find("Decor"));
+
+		GameContext.SHOW_FPS = true;
+		try
+		{
+			Type("show_fps");
+			EngineHost.Run(3f);
+			Assert.InRange(float.Parse(Find<UIButton>("Solo/1_Play").Text, System.Globalization.CultureInfo.InvariantCulture), 29f, 31f);
+		}
+		finally
+		{
+			GameContext.SHOW_FPS = false;
+		}
+	}
+
+	[Fact]
+	public void TitleBarSlidesOpenWithTheRankThenShut()
+	{
+		LoadMenu();
+		PlayerTitleBar bar = Find<PlayerTitleBar>("PlayerTitleBar");
+		Root.StartCoroutine(bar.Show());
+		EngineHost.Run(0.5f);
+		Assert.Equal("Newbie", bar.m_Text.Text);
+		Assert.True(bar.m_Text.renderer.enabled);
+		Assert.Equal(bar.m_Text.GetWidth("Newbie") + 10f, bar.m_Trunk.width);
+		Root.StartCoroutine(bar.Hide());
+		EngineHost.Run(0.5f);
+		Assert.True(bar.m_bIsHidden);
+		Assert.False(bar.m_Text.renderer.enabled);
+	}
+
+	[Fact]
+	public void MenuBackgroundScrollsWithTime()
+	{
+		LoadMenu();
+		SimpleSprite sky = Find<SimpleSprite>("Bkg/Sky");
+		float fX = sky.lowerLeftPixel.x;
+		EngineHost.Run(3f);
+		Assert.Equal(Mathf.Repeat(fX + 300f, 512f), sky.lowerLeftPixel.x, 2);
+		Assert.Equal(new Vector2(512, 256), sky.pixelDimensions);
+	}
+}
