@@ -6,6 +6,6 @@ using UnityEngine;
 /// </summary>
 public class CZCamera : MonoBehaviour
 {
-	public float[] lowSpeedDistance = { 5.0f };
-	public float[] lowSpeedHeight = { 2.0f };
+	public float[] lowSpeedDistance;
+	public float[] lowSpeedHeight;
 }

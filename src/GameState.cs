@@ -34,7 +34,6 @@ public class GameState : MonoBehaviour
 	private CZCamera m_camera;
 	private TrafficManager m_trafficManager;
 	private int m_nFinishedCount = 0;
-	private int m_nPlayerRank = 0;
 	#endregion
 
 	#region BASE_FUNCTIONS
@@ -43,6 +42,8 @@ public class GameState : MonoBehaviour
 		GameSingleton singleton = GameSingleton.Instance;
 		singleton.gameState = this;
 		m_context = singleton.context;
+		// A race left from the pause menu (restart) starts unpaused.
+		m_context.TogglePause(false);
 		AssetHolder assets = singleton.assetHolder;
 
 		m_raceConfig = assets.GetFreeRunConfig(m_context.selectedRace);
@@ -119,11 +120,11 @@ public class GameState : MonoBehaviour
 		if (nPlayerId != m_context.nNetPlayerId || m_bEndOfRace)
 			return;
 
-		m_nPlayerRank = (int)fRank;
+		int nPlayerRank = (int)fRank;
 		phase = Phase.EndOfRace;
 		m_bEndOfRace = true;
 		m_camera.GetComponent<CamSmoothFollow>().m_bCutScenePlaying = true;
-		Debug.Log("GameState: end of race, rank " + m_nPlayerRank);
+		Debug.Log("GameState: end of race, rank " + nPlayerRank);
 
 		// Ranking[i] is player i's rank; the other players take the remaining ranks in order.
 		List<int> ranking = new List<int>();
@@ -133,10 +134,10 @@ public class GameState : MonoBehaviour
 		{
 			if (i == m_context.nNetPlayerId)
 			{
-				ranking.Add(m_nPlayerRank);
+				ranking.Add(nPlayerRank);
 				continue;
 			}
-			if (nOtherRank == m_nPlayerRank)
+			if (nOtherRank == nPlayerRank)
 				++nOtherRank;
 			ranking.Add(nOtherRank++);
 		}

@@ -173,11 +173,8 @@ public class BootTests
 		Assert.Equal(new[] { 0, 1, 2 }, GameSingleton.Instance.config.trackOrderArray);
 		Assert.Equal(10, GameSingleton.Instance.config.conflictToTrackArray.Length);
 
-		GameObject[] presets = { new GameObject("P0"), new GameObject("P1") };
-		FF_EnemyPreset p0 = presets[0].AddComponent<FF_EnemyPreset>();
-		presets[1].AddComponent<FF_EnemyPreset>();
-		ah.m_enemyPresetPrefabArray = presets;
-		Assert.Same(p0, ah.GetEnemyPreset(7));
+		Assert.NotNull(ah.GetEnemyPreset(0));
+		Assert.Same(ah.GetEnemyPreset(0), ah.GetEnemyPreset(ah.m_enemyPresetPrefabArray.Length));
 		Assert.Null(ah.GetEnemyPreset(-1));
 	}
 

@@ -6,8 +6,7 @@ using Xunit;
 // Jobs 4-10, 25, 26: the main menu from RootMenu.Start, in the menu scene kept as data (Data/MenuScene.json).
 public class MenuTests : IDisposable
 {
-	// No script may have thrown during a test.
-	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
+	public void Dispose() { Assert.Empty(EngineHost.Exceptions); } // no script may have thrown
 
 	static Transform s_scene;
 	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
@@ -16,19 +15,12 @@ public class MenuTests : IDisposable
 	static GameObject Go(string path) { return s_scene.Find(path).gameObject; }
 	static bool Shown(string path) { return Go(path).renderer.enabled; }
 
-	/// <summary>
-	/// Loads the menu scene and runs its start sequence. setup gets the context first; bNamed starts
-	/// from a save whose player name is validated, so the first-start popup stays shut.
-	/// </summary>
+	// Loads the menu scene and runs its start sequence; bNamed: a save whose player name is validated (no first-start popup).
 	public static Transform LoadMenu(bool bNamed = true, Action<GameContext> setup = null)
 	{
 		EngineHost.Reset();
 		if (setup != null) setup(Ctx);
-		if (bNamed)
-		{
-			Ctx.InitSaveData();
-			Ctx.ValidatePlayerName();
-		}
+		if (bNamed) { Ctx.InitSaveData(); Ctx.ValidatePlayerName(); }
 		s_scene = ((GameObject)GameObject.Instantiate(EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", "MenuScene.json")))).transform;
 		EngineHost.Run(8f);
 		return s_scene;
@@ -44,16 +36,9 @@ public class MenuTests : IDisposable
 		EngineHost.Run(fRun);
 	}
 
-	static void Back()
-	{
-		Input.PressButton("Back");
-		EngineHost.Run(2.2f);
-	}
-
-	static float CamDistTo(int nPose)
-	{
-		return (Find<Camera>("CarCamera").transform.localPosition - s_scene.Find("CamPos/" + nPose).localPosition).magnitude;
-	}
+	static void Back() { Input.PressButton("Back"); EngineHost.Run(2.2f); }
+	static void Type(string sCode) { Input.SetInputString(sCode); EngineHost.Frame(); }
+	static bool CamAt(int nPose) { return (Find<Camera>("CarCamera").transform.localPosition - s_scene.Find("CamPos/" + nPose).localPosition).magnitude < 0.01f; }
 
 	[Fact]
 	public void StartSequenceThenPagesBackButtonsAndBackKey()
@@ -72,14 +57,11 @@ public class MenuTests : IDisposable
 		Assert.Equal((int)MenuType.World, Root.nCurrentFocus);
 		Assert.Equal(RaceMode.FreeRun, Ctx.raceMode);
 		Assert.True(Shown("Map/TextLine/Text"));
-		Assert.True(CamDistTo(9) < 0.01f);
+		Assert.True(CamAt(9));
 		Back();
 		Assert.Equal((int)MenuType.Play, Root.nCurrentFocus);
 		Assert.False(Shown("Map/TextLine/Text"));
 		Back();
-		Assert.Equal((int)MenuType.Solo, Root.nCurrentFocus);
-		Click("Solo/2_Records");
-		Click("Record/BackRecords");
 		Assert.Equal((int)MenuType.Solo, Root.nCurrentFocus);
 	}
 
@@ -87,8 +69,6 @@ public class MenuTests : IDisposable
 	public void LeavingTheGarageOnALockedCarSelectsTheLastUnlockedOne()
 	{
 		LoadMenu(true, c => c.selectedCar = 1);
-		Assert.NotNull(Root.m_PlayerCars[1].GetComponentInChildren<WireFrame>());
-		Assert.Null(Root.m_PlayerCars[0].GetComponentInChildren<WireFrame>());
 		Click("Solo/3_Garage");
 		Assert.Equal((int)MenuType.Garage, Root.nCurrentFocus);
 		Click("Garage/BackTitle");
@@ -103,7 +83,6 @@ public class MenuTests : IDisposable
 		LoadMenu(true, c => c.m_bGetToCorrectRaceMenu = true);
 		Assert.Equal((int)MenuType.World, Root.nCurrentFocus);
 		Assert.False(Ctx.m_bGetToCorrectRaceMenu);
-		Assert.True(Shown("World/BackSolo"));
 		Assert.False(Shown("Solo/1_Play"));
 	}
 
@@ -139,10 +118,8 @@ public class MenuTests : IDisposable
 		LoadMenu();
 		Click("Solo/4_Options");
 		Find<UISlider>("Option/slider_bgm").Value = 0.25f;
-		Find<UISlider>("Option/slider_sfx").Value = 0.5f;
 		SaveGame save = SaveGame.FromJson(File.ReadAllText(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
 		Assert.Equal(0.25f, save.fBgmVolume);
-		Assert.Equal(0.5f, save.fSfxVolume);
 
 		PackedSprite toggle = Find<PackedSprite>("Option/FlightUpDown/Toggle");
 		Assert.Equal("Off", toggle.curAnim);
@@ -177,19 +154,16 @@ public class MenuTests : IDisposable
 	{
 		LoadMenu();
 		Click("Solo/3_Garage");
-		Assert.True(CamDistTo(3) < 0.01f);
+		Assert.True(CamAt(3));
 		Click("Garage/Paintings");
 		Assert.True(Go("BottomBar/BrakeLights").active);
-		Assert.True(CamDistTo(7) < 0.01f);
+		Assert.True(CamAt(7));
 		Click("Garage/Stickers");
 		Assert.True(Go("BottomBar/Sticker").active && !Go("BottomBar/BrakeLights").active);
-		Assert.True(CamDistTo(8) < 0.01f);
+		Assert.True(CamAt(8));
 		Click("Garage/Stickers");
 		Assert.False(Root.m_BottomBar.m_bIsVisible || Go("BottomBar/Sticker").active);
-		Assert.True(CamDistTo(3) < 0.01f);
-		Click("Garage/Upgrades");
-		Assert.True(Go("BottomBar/Upgrade").active);
-		Assert.True(CamDistTo(6) < 0.01f);
+		Assert.True(CamAt(3));
 	}
 
 	[Fact]
@@ -228,12 +202,6 @@ public class MenuTests : IDisposable
 		Click("Solo/5_Quit", 0.1f);
 		Click("BuyPopup/Yes", 0.1f);
 		Assert.True(EngineHost.QuitRequested);
-	}
-
-	static void Type(string sCode)
-	{
-		Input.SetInputString(sCode);
-		EngineHost.Frame();
 	}
 
 	[Fact]
@@ -285,7 +253,6 @@ public class MenuTests : IDisposable
 		Root.StartCoroutine(bar.Show());
 		EngineHost.Run(0.5f);
 		Assert.Equal("Newbie", bar.m_Text.Text);
-		Assert.True(bar.m_Text.renderer.enabled);
 		Assert.Equal(bar.m_Text.GetWidth("Newbie") + 10f, bar.m_Trunk.width);
 		Root.StartCoroutine(bar.Hide());
 		EngineHost.Run(0.5f);

@@ -1,0 +1,186 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Job 15: the HUD of a race that GameState built.
+public class HudTests : IDisposable
+{
+	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
+
+	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
+	static AudioSource Music { get { return Ctx.GetComponents<AudioSource>()[0]; } }
+
+	static Hud Racing()
+	{
+		GameState gs = RaceTests.StartRace();
+		Assert.True(EngineHost.RunUntil(() => gs.phase == GameState.Phase.Racing, 3f));
+		return gs.hud;
+	}
+
+	static void Click(UIButton btn, float fRun = 0.1f)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = btn.whenToInvoke;
+		btn.OnInput(ref ptr);
+		EngineHost.Run(fRun);
+	}
+
+	static void PressPause(string sButton = "Pause")
+	{
+		Input.PressButton(sButton);
+		EngineHost.Frame();
+	}
+
+	[Fact]
+	public void PauseByKeyAndTouchThenResumeRestoresTimeAndVolume()
+	{
+		Hud hud = Racing();
+		Ctx.ScaleTime(0.5f);
+		Time.fixedDeltaTime = 0.01f;
+		float fVolume = Music.volume;
+		PressPause();
+		Assert.True(GameContext.isPaused && hud.PauseMenu.active);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(fVolume * 0.5f, Music.volume, 4);
+		// With cheat codes on, only "Flying" resumes; off, "Pause" does.
+		PressPause();
+		Assert.True(GameContext.isPaused);
+		PressPause("Flying");
+		Assert.False(GameContext.isPaused);
+		Ctx.m_cheatCodes.m_bIsEnabled = false;
+		PressPause();
+		Assert.True(GameContext.isPaused);
+		PressPause();
+		Assert.False(GameContext.isPaused || hud.PauseMenu.active);
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Equal(0.01f, Time.fixedDeltaTime);
+		Assert.Equal(fVolume, Music.volume, 4);
+
+		// Touch pausing is read on the mobile build's touch buttons, on the upper 70% of the screen only.
+		GameContext.MOBILE_VERSION = true;
+		try
+		{
+			hud.iOSButtons.SetActiveRecursively(true);
+			Input.SetTouches(new Touch(TouchPhase.Began, new Vector2(500, 100)));
+			EngineHost.Frame();
+			Assert.False(GameContext.isPaused);
+			Input.SetTouches(new Touch(TouchPhase.Began, new Vector2(500, 600)));
+			EngineHost.Frame();
+			Input.SetTouches();
+			Assert.True(GameContext.isPaused && hud.PauseMenu.active);
+			Click(hud.ResumeButton);
+			Assert.False(GameContext.isPaused || hud.PauseMenu.active);
+			Assert.Equal(0.5f, Time.timeScale);
+		}
+		finally
+		{
+			GameContext.MOBILE_VERSION = false;
+		}
+	}
+
+	[Fact]
+	public void RestartReloadsTheRaceWithOtherPlayersNotReady()
+	{
+		Hud hud = Racing();
+		GameState gs = GameSingleton.Instance.gameState;
+		Ctx.others[0].bIsReady = true;
+		Ctx.others[0].nScore = 12;
+		PressPause();
+		Click(hud.RestartButton, 1.2f);
+		Assert.True(gs == null);
+		Assert.False(Ctx.others[0].bIsReady);
+		Assert.Equal(0, Ctx.others[0].nScore);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(GameState.Phase.Initialization, RaceTests.Built().phase);
+	}
+
+	[Theory]
+	[InlineData(3, DifficultyLevel.EASY, 4, DifficultyLevel.EASY, "Menu")]
+	[InlineData(9, DifficultyLevel.EASY, 0, DifficultyLevel.NORMAL, "CutScene_Fin")]
+	[InlineData(9, DifficultyLevel.HARD, 9, DifficultyLevel.HARD, "CutScene_Fin")]
+	public void ContinueGoesToTheNextConflict(int nConflict, DifficultyLevel difficulty, int nNext, DifficultyLevel nextDifficulty, string sLevel)
+	{
+		GameState gs = RaceTests.StartRace(ctx => { ctx.selectedConflict = nConflict; ctx.m_difficulty = difficulty; });
+		RaceTests.Finish(gs);
+		Click(gs.hud.ContinueButtonEndMenu, 1.2f);
+		Assert.Equal(nNext, Ctx.selectedConflict);
+		Assert.Equal(nextDifficulty, Ctx.m_difficulty);
+		Assert.Equal(GameSingleton.Instance.config.conflictToTrackArray[nNext], Ctx.selectedRace);
+		Assert.Equal(sLevel, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void QuitAsksThenNextHidesTheEndButtons()
+	{
+		GameState gs = RaceTests.StartRace();
+		RaceTests.Finish(gs);
+		Hud hud = gs.hud;
+		hud.Quit(null);
+		EngineHost.Frame();
+		Click(hud.m_BuyPopup.m_noButton);
+		Assert.False(EngineHost.QuitRequested);
+		hud.Quit(null);
+		EngineHost.Frame();
+		Click(hud.m_BuyPopup.m_yesButton);
+		Assert.True(EngineHost.QuitRequested);
+
+		Vector3 v3Continue = hud.ContinueButtonEndMenu.transform.localPosition;
+		Click(hud.NextButtonEndMenu);
+		Assert.False(hud.ContinueButtonEndMenu.gameObject.active || hud.RestartButtonEndMenu.gameObject.active
+			|| hud.QuitButtonEndMenu.gameObject.active || hud.SelectConflictButton.gameObject.active);
+		Assert.Equal(-v3Continue, hud.RestartButtonEndMenu.transform.localPosition);
+	}
+
+	[Fact]
+	public void BackToWorldMapOrMenuLeavesTheRace()
+	{
+		GameState gs = RaceTests.StartRace();
+		RaceTests.Finish(gs);
+		Click(gs.hud.SelectConflictButton, 1.2f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.True(Ctx.m_bGetToCorrectRaceMenu);
+
+		// A network race's end leaves without telling the other player and tears the network down.
+		gs = RaceTests.StartNetRace(true);
+		RaceTests.Finish(gs);
+		Click(gs.hud.QuitButtonEndMenu, 1.2f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.False(Ctx.m_bGetToCorrectRaceMenu);
+		Assert.Null(Ctx.netRcpMsg);
+		Assert.Contains("Disconnect", EngineHost.NetworkEvents);
+		Assert.DoesNotContain(NetworkView.SentRPCs, r => r.name == "OnRcpMsgMainMenu");
+	}
+
+	[Fact]
+	public void DifficultyMenuSetsTheDifficulty()
+	{
+		Hud hud = Racing();
+		Assert.False(hud.DifficultyMenu.active);
+		hud.ShowDifficultyMenu();
+		Assert.True(hud.DifficultyMenu.active);
+		Click(hud.DifficultyMenu.transform.Find("DifficultyButtons/Diff3Button").GetComponent<UIButton>());
+		Assert.Equal(DifficultyLevel.HARD, Ctx.m_difficulty);
+		Assert.False(hud.DifficultyMenu.active);
+	}
+
+	[Fact]
+	public void CrashAndWrongWayEffectsAndDistanceTexts()
+	{
+		Hud hud = Racing();
+		Func<int, bool> shown = i => hud.GFX_SpriteArray[i].renderer.enabled && hud.GFX_SpriteArray[i].GetComponentInChildren<SpriteText>().renderer.enabled;
+		Assert.False(shown(0) || shown(1));
+		hud.ShowGFX(Hud.GFX.CRASH);
+		Assert.True(shown(0) && !shown(1) && hud.IsGFXShowed(Hud.GFX.CRASH));
+		hud.ShowGFX(Hud.GFX.WRONG_WAY);
+		Assert.True(!shown(0) && shown(1) && hud.IsGFXShowed(Hud.GFX.WRONG_WAY));
+		hud.HideGFX();
+		Assert.False(shown(0) || shown(1));
+
+		float fHundredMeters = 100f * GameSingleton.Instance.pathAdapter.meter2VisualPathIndex;
+		Assert.Equal("100m", hud.ConvertDistanceInPathIndexToString(fHundredMeters));
+		Assert.Equal("1609m", hud.ConvertDistanceToString(1609f));
+		Ctx.bShowMph = true;
+		Assert.Equal("109yd", hud.ConvertDistanceInPathIndexToString(fHundredMeters));
+		Assert.Equal("1.61mi", hud.ConvertDistanceToString(1609f));
+	}
+}

@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+
+// Jobs 11, 12, 13, 21, 24: records, free-run race bar and start, map menu, freemium popup, rewards box.
+public class ScreensTests
+{
+	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
+
+	public static void Input(Component c, POINTER_INFO.INPUT_EVENT evt)
+	{
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = evt;
+		c.GetComponent<UIButton>().OnInput(ref ptr);
+	}
+
+	static Transform s_scene;
+
+	/// <summary>
+	/// The menu scene kept as data (Data/MenuScene.json), edited before it starts, with a validated player name.
+	/// </summary>
+	public static Transform LoadMenu(Action<Transform> edit = null)
+	{
+		EngineHost.Reset();
+		Ctx.InitSaveData();
+		Ctx.ValidatePlayerName();
+		GameObject prefab = EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", "MenuScene.json"));
+		if (edit != null)
+		{
+			edit(prefab.transform);
+		}
+		s_scene = ((GameObject)Object.Instantiate(prefab)).transform;
+		EngineHost.Run(8f);
+		return s_scene;
+	}
+
+	public static void Click(string sPath, float fRun = 2.2f)
+	{
+		Input(s_scene.Find(sPath), POINTER_INFO.INPUT_EVENT.TAP);
+		EngineHost.Run(fRun);
+	}
+
+	public static T Add<T>(string sName, Transform parent) where T : Component
+	{
+		GameObject go = new GameObject(sName);
+		go.transform.parent = parent;
+		return go.AddComponent<T>();
+	}
+
+	static EntryChoice Choice(string sName, Transform parent, int nCount)
+	{
+		EntryChoice choice = new EntryChoice { m_text = Add<SpriteText>(sName, parent), nChoiceCount = nCount };
+		choice.m_leftBtn = Add<UIButton>("Left", choice.m_text.transform);
+		choice.m_rightBtn = Add<UIButton>("Right", choice.m_text.transform);
+		return choice;
+	}
+
+	static RecordsPopup MakeRecords()
+	{
+		RecordsPopup records = new GameObject("Records").AddComponent<RecordsPopup>();
+		records.m_trackChoice = Choice("Track", records.transform, ScoreData.TRACK_COUNT);
+		records.m_difficultyChoice = Choice("Difficulty", records.transform, ScoreData.DIFFICULTY_COUNT);
+		records.m_titleTextArray = new[] { Add<SpriteText>("Rank", records.transform), Add<SpriteText>("Name", records.transform), Add<SpriteText>("Score", records.transform) };
+		records.m_LeaderBoardBtn = Add<UIButton>("LeaderBoard", records.transform);
+		EngineHost.Frame();
+		return records;
+	}
+
+	[Fact]
+	public void RecordsChoicesWrapTableFromSaveAndLeaderBoardOnIPhoneOnly()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot(SceneMode.Menu);
+		Assert.False(MakeRecords().m_LeaderBoardBtn.gameObject.active);
+		lwLeaderBoard.ShownLeaderBoards.Clear();
+		Ctx.GetSaveGame().scoreData.entries[9 + 10][1] = new ScoreEntry { sName = "Me", nScore = 1234567, bIsPlayerScore = true };
+		GameContext.IPHONE_VERSION = true;
+		RecordsPopup records;
+		try
+		{
+			records = MakeRecords();
+		}
+		finally
+		{
+			GameContext.IPHONE_VERSION = false;
+		}
+		SpriteText track = records.m_trackChoice.m_text, diff = records.m_difficultyChoice.m_text;
+		Assert.Equal("Conflict 1", track.Text);
+		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal("Conflict 10", track.Text);
+		Input(records.m_trackChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(records.m_trackChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal("Conflict 2", track.Text);
+		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(records.m_difficultyChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal("Normal", diff.Text);
+		GameConfig cfg = GameSingleton.Instance.config;
+		ScoreEntry[] table = Ctx.GetSaveGame().scoreData.entries[9 + 10];
+		for (int nRow = 0; nRow < ScoreData.MAX_ENTRIES; ++nRow)
+		{
+			SpriteText name = records.transform.Find("Name/value_1_" + nRow).GetComponent<SpriteText>();
+			Assert.Equal("" + (nRow + 1), records.transform.Find("Rank/value_0_" + nRow).GetComponent<SpriteText>().Text);
+			Assert.Equal(table[nRow].sName, name.Text);
+			Assert.Equal(GameContext.ValToScore(table[nRow].nScore), records.transform.Find("Score/value_2_" + nRow).GetComponent<SpriteText>().Text);
+			Assert.Equal(nRow == 1 ? cfg.m_userScoreColor : cfg.m_aiScoreColor, name.color);
+		}
+		Assert.Equal("1,234,567", records.transform.Find("Score/value_2_1").GetComponent<SpriteText>().Text);
+		Input(records.m_difficultyChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(records.m_difficultyChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal("Hard", diff.Text);
+		Input(records.m_LeaderBoardBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal(new[] { GameSingleton.GetLeaderBoardID(9, 2) }, lwLeaderBoard.ShownLeaderBoards);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void RaceBarPlacesSlidesAndAClickedRaceLoadsTheRace()
+	{
+		// The window narrowed to -280..280 (placements at +-300, end pieces 20 wide): the bar, 500 + 230 long, slides.
+		Transform scene = LoadMenu(prefab =>
+		{
+			GameSingleton.Instance.config.trackOrderArray = new[] { 2, 0, 1 };
+			prefab.Find("Map/RaceBar/LeftPlacement").localPosition = Vector3.left * 300;
+			prefab.Find("Map/RaceBar/RightPlacement").localPosition = Vector3.right * 300;
+		});
+		Transform bar = scene.Find("Map/RaceBar");
+		int[] order = { 2, 0, 1 };
+		for (int i = 0; i < 3; ++i)
+		{
+			Assert.Equal(Vector3.zero, bar.Find("Slots/" + order[i] + "/Race" + i).localPosition);
+		}
+		Component left = bar.Find("Left").GetComponent<UIButton>(), right = bar.Find("Right").GetComponent<UIButton>();
+		Assert.Equal(-280f, bar.localPosition.x);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, ((UIButton)left).controlState);
+		Input(right, POINTER_INFO.INPUT_EVENT.PRESS);
+		EngineHost.Frame();
+		Assert.Equal(-280f - 100f - 10f, bar.localPosition.x, 3);
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, ((UIButton)left).controlState);
+		EngineHost.Run(1f);
+		Assert.Equal(-450f, bar.localPosition.x);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, ((UIButton)right).controlState);
+		Input(left, POINTER_INFO.INPUT_EVENT.PRESS);
+		EngineHost.Run(1f);
+		Assert.Equal(-280f, bar.localPosition.x);
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, ((UIButton)right).controlState);
+
+		EngineHost.RegisterScene("Race", () => { });
+		Click("Solo/1_Play");
+		Click("Play/Solo");
+		Click("Map/RaceBar/Slots/1/Race2", 0.5f);
+		Assert.Equal(2, Ctx.selectedRace);
+		Assert.Equal(RaceMode.FreeRun, Ctx.raceMode);
+		Assert.Equal("", Application.loadedLevelName);
+		EngineHost.Run(1f);
+		Assert.Equal("Race", Application.loadedLevelName);
+		Assert.NotNull(GameSingleton.Instance.assetHolder.GetFreeRunConfig(Ctx.selectedRace));
+	}
+
+	[Fact]
+	public void MapMenuButtonsLoadTheirScenes()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot(SceneMode.Menu);
+		string[] scenes = { "kev_editor", "track_03", "track_04" };
+		for (int i = 0; i < scenes.Length; ++i)
+		{
+			MapMenu map = new GameObject("MapMenu").AddComponent<MapMenu>();
+			map.ButtonArray = new UIActionBtn[] { Add<UIActionBtn>("0", map.transform), Add<UIActionBtn>("1", map.transform), Add<UIActionBtn>("2", map.transform) };
+			EngineHost.Frame();
+			Input(map.ButtonArray[i], POINTER_INFO.INPUT_EVENT.TAP);
+			EngineHost.Run(0.1f);
+			Assert.Equal(scenes[i], Application.loadedLevelName);
+		}
+	}
+
+	static Freemium MakeFreemium()
+	{
+		Freemium f = new GameObject("Freemium").AddComponent<Freemium>();
+		f.m_menuBtn = Add<UIButton>("Menu", f.transform);
+		f.m_psPopup = Add<PackedSprite>("Popup", f.transform);
+		f.m_backBtn = Add<UIButton>("Back", f.m_psPopup.transform);
+		f.m_buyBtn = Add<UIButton>("Buy", f.m_psPopup.transform);
+		f.m_restoreBtn = Add<UIButton>("Restore", f.m_psPopup.transform);
+		EngineHost.Frame();
+		return f;
+	}
+
+	[Fact]
+	public void FreemiumPopupOpensBuysRestoresAndTheGameStaysFree()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot(SceneMode.Menu);
+		iOSTools.ActivityIndicatorRequests.Clear();
+		Freemium f = MakeFreemium();
+		Assert.False(f.m_psPopup.gameObject.active);
+		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.True(f.m_psPopup.gameObject.active && f.m_psPopup.renderer.enabled);
+		Input(f.m_backBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.False(f.m_psPopup.gameObject.active || f.m_psPopup.renderer.enabled);
+
+		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(f.m_buyBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_restoreBtn.controlState);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_backBtn.controlState);
+		// The store's answer comes back by name to the object InAppPurchase was given; here it is unpaid.
+		Assert.Equal(-1, InAppPurchase.GetTransactionResult());
+		GameObject.Find("Freemium").SendMessage("IAPTransactionEnded", "FireForget_FullVersion");
+		Assert.True(GameContext.IsFreemiumVersion());
+		Assert.False(f.m_psPopup.gameObject.active);
+
+		Object.Destroy(f.gameObject);
+		EngineHost.Frame();
+		f = MakeFreemium();
+		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Input(f.m_restoreBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_buyBtn.controlState);
+		f.IAPRestoreCompletedTransactionEnded("");
+		Assert.True(GameContext.IsFreemiumVersion());
+		Assert.False(f.m_psPopup.gameObject.active);
+		Assert.Equal(new[] { true, false, true, false }, iOSTools.ActivityIndicatorRequests);
+	}
+
+	[Fact]
+	public void RewardsReplaceTheEndBoxThenShowInTurnPacked()
+	{
+		EngineHost.Reset();
+		TestUtil.Boot(SceneMode.Menu);
+		EndBoxTexts end = new GameObject("EndingPanel").AddComponent<EndBoxTexts>();
+		GameObject panel = Add<PackedSprite>("EndBoxPanel", end.transform).gameObject;
+		RewardsBoxtexts box = Add<RewardsBoxtexts>("RewardsBox", end.transform);
+		box.EndMenuButton = Add<UIButton>("EndMenu", box.transform);
+		box.m_RewardsTitle = Add<SpriteText>("Title", box.transform);
+		string[] titles = { "cash", "bonus", "stars", "time" };
+		box.m_RewardsTitleArray = new SpriteText[4];
+		box.m_RewardsArray = new SpriteText[4];
+		for (int i = 0; i < 4; ++i)
+		{
+			box.m_RewardsTitleArray[i] = Add<SpriteText>("T" + i, box.transform);
+			box.m_RewardsTitleArray[i].text = titles[i];
+			box.m_RewardsArray[i] = Add<SpriteText>("V" + i, box.transform);
+		}
+		SpriteText[] t = box.m_RewardsTitleArray, v = (SpriteText[])box.m_RewardsArray.Clone();
+		box.gameObject.SetActiveRecursively(false);
+
+		box.StartCoroutine(box.ShowRewardsMenu(new List<string> { "100", null, "3" }));
+		Assert.False(panel.active);
+		Assert.True(box.gameObject.active);
+		Assert.False(box.EndMenuButton.gameObject.active);
+		Assert.Equal(0f, box.m_RewardsTitle.color.a);
+		EngineHost.Run(0.3f);
+		Assert.Equal(1f, box.m_RewardsTitle.color.a);
+		Assert.True(box.EndMenuButton.gameObject.active);
+		EngineHost.Run(1f);
+		Assert.Equal(lwLangManager.GetInstance().GetString("str_end_cash"), t[0].text);
+		Assert.Equal(lwLangManager.GetInstance().GetString("str_end_stars"), t[1].text);
+		Assert.Equal(new[] { "100", "3" }, new[] { v[0].text, v[1].text });
+		Assert.Equal(new[] { 1f, 0f, 0f }, new[] { t[0].color.a, v[0].color.a, t[1].color.a });
+		EngineHost.Run(0.75f);
+		Assert.Equal(new[] { 1f, 0f }, new[] { v[0].color.a, t[1].color.a });
+		EngineHost.Run(2f);
+		Assert.Equal(new[] { 1f, 1f, 0f, 0f }, new[] { t[1].color.a, v[1].color.a, t[2].color.a, v[2].color.a });
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
