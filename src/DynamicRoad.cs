@@ -28,16 +28,12 @@ public class DynamicRoad
 		Transform pathTr;
 		// Point 1 of the wrapper is the control point itself.
 		IList<PathPoint> points = path.GetWrapperForLevel(nControlPoint, 2, path.VisualSubdivisionLevel, out v3Offset, out pathTr);
-		float fLocalIndex = fPathIndex - nControlPoint * nSubdivisionCount + 1.0f;
-		int nIndex = (int)fLocalIndex;
-		float fFactor = fLocalIndex - nIndex;
-		PathPoint start = points[nIndex];
-		PathPoint end = points[nIndex + 1];
+		PathPoint point = PathService.Interpolate(points, fPathIndex - nControlPoint * nSubdivisionCount + 1.0f);
 
-		m_v3CurrentWorldRoadPos = v3Offset + pathTr.position + Vector3.Lerp(start.v3Position, end.v3Position, fFactor);
-		currentWorldRoadDirection = Vector3.Lerp(start.v3Tangent, end.v3Tangent, fFactor).normalized;
-		m_v3CurrentWorldRoadNormal = Vector3.Lerp(start.v3Normal, end.v3Normal, fFactor).normalized;
-		m_v3CurrentWorldRoadRightDir = -Vector3.Lerp(start.v3Left, end.v3Left, fFactor).normalized;
+		m_v3CurrentWorldRoadPos = v3Offset + pathTr.position + point.v3Position;
+		currentWorldRoadDirection = point.v3Tangent.normalized;
+		m_v3CurrentWorldRoadNormal = point.v3Normal.normalized;
+		m_v3CurrentWorldRoadRightDir = -point.v3Left.normalized;
 		m_fLateralRoadPos = Vector3.Dot(v3Pos - m_v3CurrentWorldRoadPos, m_v3CurrentWorldRoadRightDir);
 	}
 	#endregion

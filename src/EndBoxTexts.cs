@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// End of race panel: holds the "EndBoxPanel" box and the rewards box that replaces it.
+/// An end of race panel of the HUD.
 /// </summary>
 public class EndBoxTexts : MonoBehaviour
 {

@@ -7,7 +7,7 @@ public static class FF_CollectibleFactory
 	/// </summary>
 	public static FF_CollectibleBase[] CreateCollectibles(FF_CollectibleData collectibleData, int nDifficulty, TrafficBubble bubble, Transform parent)
 	{
-		float fBubblePathIndex = Mathf.Lerp(1F, bubble.pathPoints.Count - 2, collectibleData.m_fSegmentPos);
+		float fBubblePathIndex = PathService.ComputeBubblePathIndex(bubble, collectibleData.m_fSegmentPos);
 		Quaternion rotation;
 		Vector3 position = PathService.ComputeRoadPosition(bubble, fBubblePathIndex, collectibleData.m_fRoadPos, collectibleData.m_fHeightPos, out rotation);
 		GameObject goCollectible = (GameObject)Object.Instantiate(AssetHolder.get().GetCollectible((int)collectibleData.m_type), position, rotation);

@@ -28,10 +28,7 @@ public class FF_ControlsPopup : MonoBehaviour
 
 	void Start()
 	{
-		if (m_okButton != null)
-		{
-			m_okButton.SetValueChangedDelegate(OnOkValidation);
-		}
+		m_okButton.SetValueChangedDelegate(OnOkValidation);
 	}
 
 	private void OnOkValidation(IUIObject obj)

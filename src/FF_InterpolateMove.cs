@@ -1,14 +1,9 @@
-using UnityEngine;
-
 /// <summary>
-/// Smooths moves between physics steps: the ratio of this frame's time past the last fixed step.
+/// Smoothing of moves between physics steps (USE_NO_JERKS builds); nothing in this build reads a ratio, so there is none to compute.
 /// </summary>
 public class FF_InterpolateMove
 {
-	public static float s_fRatioTime = 1.0f;
-
 	public static void ComputeRatioTime()
 	{
-		s_fRatioTime = Mathf.Clamp01((Time.time - Time.fixedTime) / Time.fixedDeltaTime);
 	}
 }

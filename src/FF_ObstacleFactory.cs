@@ -9,9 +9,8 @@ public static class FF_ObstacleFactory
 	public static FF_ObstacleBase[] CreateObstacles(FF_ObstacleData obstacleData, int nDifficulty, TrafficBubble bubble, Transform parent)
 	{
 		GameObject prefab = AssetHolder.get().GetObstacle((int)obstacleData.m_type);
-		// Path points run from one before the bubble's start to one past its end.
 		int nPathIndexPerBubble = bubble.pathPoints.Count - 3;
-		float fBubblePathIndex = Mathf.Lerp(1F, nPathIndexPerBubble + 1, obstacleData.m_fSegmentPos);
+		float fBubblePathIndex = PathService.ComputeBubblePathIndex(bubble, obstacleData.m_fSegmentPos);
 		FF_ObstacleBase[] obstacles = new FF_ObstacleBase[Mathf.Max(1, Mathf.RoundToInt(obstacleData.m_fWidthInLane))];
 
 		for (int i = 0; i < obstacles.Length; i++)

@@ -40,7 +40,6 @@ public class GameState : MonoBehaviour
 	private IEnumerator Start()
 	{
 		GameSingleton singleton = GameSingleton.Instance;
-		singleton.gameState = this;
 		m_context = singleton.context;
 		// A race left from the pause menu (restart) starts unpaused.
 		m_context.TogglePause(false);

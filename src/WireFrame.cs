@@ -9,12 +9,9 @@ public class WireFrame : MonoBehaviour
 
 	void Start()
 	{
-		if (renderer != null)
+		foreach (Material mat in renderer.materials)
 		{
-			foreach (Material mat in renderer.materials)
-			{
-				mat.shader = Shader.Find(m_sShaderName);
-			}
+			mat.shader = Shader.Find(m_sShaderName);
 		}
 	}
 }

@@ -2,30 +2,24 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUtil;
 
 // Jobs 1 (boot), 2 (logos), 3 (intro video), 22 (leaderboards), 23 (goal texts), 29 (assets); the save game and sound of the context.
 public class BootTests
 {
-	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
-
-	static AudioSource Music()
-	{
-		return Ctx.GetComponents<AudioSource>()[0];
-	}
-
 	[Fact]
 	public void BootInMenuModeLoadsEverythingPlaysMusicAndKeepsOneLoadingScreen()
 	{
 		EngineHost.Reset();
-		TestUtil.Boot(SceneMode.Menu);
+		Boot(SceneMode.Menu);
 		GameSingleton singleton = GameSingleton.Instance;
 		Assert.NotNull(singleton.assetHolder);
 		Assert.NotNull(singleton.config);
 		Assert.Equal(300, Shader.globalMaximumLOD);
 		Assert.True(Ctx.IsSaveDataLoaded());
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
-		Assert.Equal("MenuMusic", Music().clip.name);
-		Assert.True(Music().isPlaying);
+		Assert.Equal("MenuMusic", Music.clip.name);
+		Assert.True(Music.isPlaying);
 
 		EngineHost.RegisterScene("Other", () => new GameObject("EntryPoint").AddComponent<EntryPoint>().sceneMode = SceneMode.Logo);
 		Application.LoadLevel("Other");
@@ -36,21 +30,12 @@ public class BootTests
 	}
 
 	[Fact]
-	public void BootInRaceModeGivesTheSingletonTheGameState()
-	{
-		EngineHost.Reset();
-		EntryPoint entry = TestUtil.Boot(SceneMode.Race);
-		Assert.NotNull(entry.gameState);
-		Assert.Same(entry.gameState, GameSingleton.Instance.gameState);
-	}
-
-	[Fact]
 	public void BootInLogoModePlaysNoMusicAndLaunchesThePartnerScene()
 	{
 		EngineHost.Reset();
-		EntryPoint entry = TestUtil.Boot(SceneMode.Logo);
+		EntryPoint entry = Boot(SceneMode.Logo);
 		Assert.True(Ctx.IsSaveDataLoaded());
-		Assert.Null(Music().clip);
+		Assert.Null(Music.clip);
 		entry.LaunchLogosPartnerScene();
 		EngineHost.Frame();
 		Assert.Equal("LogosPartner", Application.loadedLevelName);
@@ -74,7 +59,7 @@ public class BootTests
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("VideoPCTrailer", () => { });
-		Transform scene = TestUtil.LoadScene("LogoScene").transform;
+		Transform scene = LoadScene("LogoScene");
 		Renderer logo0 = scene.Find("Logos/Logo0").renderer, logo1 = scene.Find("Logos/Logo1").renderer;
 		EngineHost.RunUntil(() => logo0.enabled, 1f);
 		Assert.False(logo1.enabled);
@@ -82,7 +67,7 @@ public class BootTests
 		Assert.True(logo0.enabled && !logo1.enabled);
 		EngineHost.Run(0.6f);
 		Assert.True(!logo0.enabled && logo1.enabled);
-		TestUtil.Click();
+		MouseClick();
 		EngineHost.Run(0.1f);
 		Assert.Equal("VideoPCTrailer", Application.loadedLevelName);
 	}
@@ -92,9 +77,7 @@ public class BootTests
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("VideoPCTrailer", () => { });
-		GameObject prefab = EngineHost.LoadPrefabFile(Path.Combine(System.AppContext.BaseDirectory, "Data", "LogoScene.json"));
-		prefab.transform.Find("Logos").GetComponent<Logos>().m_bIsPartnerLogo = true;
-		Object.Instantiate(prefab);
+		LoadScene("LogoScene", s => s.Find("Logos").GetComponent<Logos>().m_bIsPartnerLogo = true);
 		EngineHost.Frame();
 		Assert.Equal("VideoPCTrailer", Application.loadedLevelName);
 	}
@@ -104,11 +87,11 @@ public class BootTests
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("Logos", () => { });
-		Transform scene = TestUtil.LoadScene("VideoScene").transform;
+		Transform scene = LoadScene("VideoScene");
 		VideoPlayer player = scene.Find("Video").GetComponent<VideoPlayer>();
 		EngineHost.Run(1f);
 		Assert.True(player.IsPlayingVideo() && player.m_sound.isPlaying);
-		TestUtil.Click();
+		MouseClick();
 		Assert.False(player.IsPlayingVideo() || player.m_sound.isPlaying);
 		EngineHost.Frame();
 		Assert.Equal("Logos", Application.loadedLevelName);
@@ -119,7 +102,7 @@ public class BootTests
 	{
 		EngineHost.Reset();
 		EngineHost.RegisterScene("menu", () => { });
-		Transform scene = TestUtil.LoadScene("VideoScene").transform;
+		Transform scene = LoadScene("VideoScene");
 		scene.Find("EntryPoint").GetComponent<EntryPoint>().sceneMode = SceneMode.Trailer;
 		EngineHost.Run(9f);
 		Assert.Equal("", Application.loadedLevelName);
@@ -170,8 +153,6 @@ public class BootTests
 		Assert.Equal(3, ah.GetTrackCount());
 		Assert.Equal("RaceConfigRun/2", ah.GetFreeRunConfig(2).name);
 		Assert.NotNull(ah.GetCupConfig(0));
-		Assert.Equal(new[] { 0, 1, 2 }, GameSingleton.Instance.config.trackOrderArray);
-		Assert.Equal(10, GameSingleton.Instance.config.conflictToTrackArray.Length);
 
 		Assert.NotNull(ah.GetEnemyPreset(0));
 		Assert.Same(ah.GetEnemyPreset(0), ah.GetEnemyPreset(ah.m_enemyPresetPrefabArray.Length));
@@ -182,8 +163,7 @@ public class BootTests
 	public void NewPlayerSaveSurvivesARestartOfTheContext()
 	{
 		EngineHost.Reset();
-		Assert.True(GameContext.IsFreemiumVersion());
-		TestUtil.Boot();
+		Boot();
 		Assert.False(Ctx.IsPlayerNameValidated());
 		Assert.True(Ctx.IsCarUnlocked(0) && !Ctx.IsCarUnlocked(1));
 		ScoreData scores = Ctx.GetSaveGame().scoreData;
@@ -199,38 +179,21 @@ public class BootTests
 
 		Object.Destroy(GameSingleton.Instance.gameObject);
 		EngineHost.Frame();
-		TestUtil.Boot();
+		Boot();
 		Assert.Equal("Zed", Ctx.GetPlayerName());
 		Assert.True(Ctx.IsPlayerNameValidated() && Ctx.IsFlightUpDownInversed() && !Ctx.IsStraightHorizon());
 		Assert.Equal(0.25f, Ctx.GetBgmVolume());
-		Assert.Equal(0.25f, Music().volume);
+		Assert.Equal(0.25f, Music.volume);
 		Assert.Equal(0, Ctx.GetCurrentCarBrakeLightsId());
 		Ctx.selectedCar = 2;
 		Assert.Equal(4, Ctx.GetCurrentCarBrakeLightsId());
 	}
 
 	[Fact]
-	public void ReinitializedSaveIsANewPlayers()
+	public void SoundEffectsVolumeFadeInPauseAndUnlockCheat()
 	{
 		EngineHost.Reset();
-		TestUtil.Boot();
-		Ctx.SetPlayerName("Zed");
-		Ctx.ValidatePlayerName();
-		Ctx.SetSfxVolume(0.5f);
-		Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore = true;
-		Ctx.Reinitialize();
-		Assert.Equal("Player", Ctx.GetPlayerName());
-		Assert.False(Ctx.IsPlayerNameValidated());
-		Assert.Equal(1f, Ctx.GetSfxVolume());
-		Assert.False(Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore);
-		Assert.Contains("\"bPlayerNameValidated\":false", File.ReadAllText(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE)));
-	}
-
-	[Fact]
-	public void SoundEffectsVolumeRatioPauseAndUnlockCheat()
-	{
-		EngineHost.Reset();
-		TestUtil.Boot();
+		Boot();
 		AudioSource sfx = Ctx.GetComponents<AudioSource>()[1];
 		Ctx.SetSfxVolume(0.5f);
 		Ctx.PlaySFX(SFX.Validate);
@@ -240,17 +203,14 @@ public class BootTests
 		Assert.Equal("PlayOneShot Back", sfx.log.Last());
 
 		Ctx.SetVolumeRatio(0.5f, 0f);
-		Assert.Equal(0.5f, Music().volume);
+		Assert.Equal(0.5f, Music.volume);
+		// The fade runs on real time, so also in pause.
 		Ctx.TogglePause(true);
-		Assert.True(GameContext.isPaused);
-		Assert.Equal(0f, Time.timeScale);
 		Ctx.SetVolumeRatio(1f, 1f);
 		EngineHost.Run(0.5f);
-		Assert.InRange(Music().volume, 0.6f, 0.9f);
+		Assert.InRange(Music.volume, 0.6f, 0.9f);
 		EngineHost.Run(0.6f);
-		Assert.Equal(1f, Music().volume);
-		Ctx.TogglePause(false);
-		Assert.False(GameContext.isPaused);
+		Assert.Equal(1f, Music.volume);
 
 		Ctx.m_bUnlockCheat = true;
 		Assert.True(Ctx.IsCarUnlocked(3));

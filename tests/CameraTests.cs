@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestUtil;
 
 // Job 17: the chase camera that GameState gives the player car.
 public class CameraTests : IDisposable
@@ -17,18 +18,13 @@ public class CameraTests : IDisposable
 
 	void Race(int nConflict = 0)
 	{
-		m_gs = RaceTests.StartRace(ctx => ctx.selectedConflict = nConflict);
-		Assert.True(EngineHost.RunUntil(() => m_gs.phase == GameState.Phase.Racing, 3f));
-		m_cam = RaceTests.Cam();
+		StartRace(ctx => ctx.selectedConflict = nConflict);
+		m_gs = Racing();
+		m_cam = Cam();
 		m_car = m_gs.playerObj.GetComponent<FF_CarGameplay>();
 	}
 
 	Vector3 Offset() { return m_cam.transform.position - m_car.transform.position; }
-
-	static void Near(Vector3 expected, Vector3 actual, float fTolerance = 1e-3f)
-	{
-		Assert.True((expected - actual).magnitude < fTolerance, "expected " + expected.ToString("F3") + " got " + actual.ToString("F3"));
-	}
 
 	[Fact]
 	public void FollowsTheCarOnTheRoadFrameFlightBendsAndVibration()
@@ -67,7 +63,7 @@ public class CameraTests : IDisposable
 		Assert.Equal(0.5f, (Offset() - v3Base + road.m_v3CurrentWorldRoadRightDir * fLateral * 0.065f).magnitude, 3);
 	}
 
-	string State() { return typeof(CamSmoothFollow).GetField("m_endModeState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(m_cam).ToString(); }
+	string State() { return Field<object>(m_cam, "m_endModeState").ToString(); }
 
 	Transform Boss()
 	{

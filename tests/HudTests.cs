@@ -1,28 +1,17 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestUtil;
 
 // Job 15: the HUD of a race that GameState built.
 public class HudTests : IDisposable
 {
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
 
-	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
-	static AudioSource Music { get { return Ctx.GetComponents<AudioSource>()[0]; } }
-
-	static Hud Racing()
+	static Hud RaceHud()
 	{
-		GameState gs = RaceTests.StartRace();
-		Assert.True(EngineHost.RunUntil(() => gs.phase == GameState.Phase.Racing, 3f));
-		return gs.hud;
-	}
-
-	static void Click(UIButton btn, float fRun = 0.1f)
-	{
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = btn.whenToInvoke;
-		btn.OnInput(ref ptr);
-		EngineHost.Run(fRun);
+		StartRace();
+		return Racing().hud;
 	}
 
 	static void PressPause(string sButton = "Pause")
@@ -34,7 +23,7 @@ public class HudTests : IDisposable
 	[Fact]
 	public void PauseByKeyAndTouchThenResumeRestoresTimeAndVolume()
 	{
-		Hud hud = Racing();
+		Hud hud = RaceHud();
 		Ctx.ScaleTime(0.5f);
 		Time.fixedDeltaTime = 0.01f;
 		float fVolume = Music.volume;
@@ -68,7 +57,7 @@ public class HudTests : IDisposable
 			EngineHost.Frame();
 			Input.SetTouches();
 			Assert.True(GameContext.isPaused && hud.PauseMenu.active);
-			Click(hud.ResumeButton);
+			Click(hud.ResumeButton, 0.1f);
 			Assert.False(GameContext.isPaused || hud.PauseMenu.active);
 			Assert.Equal(0.5f, Time.timeScale);
 		}
@@ -81,7 +70,7 @@ public class HudTests : IDisposable
 	[Fact]
 	public void RestartReloadsTheRaceWithOtherPlayersNotReady()
 	{
-		Hud hud = Racing();
+		Hud hud = RaceHud();
 		GameState gs = GameSingleton.Instance.gameState;
 		Ctx.others[0].bIsReady = true;
 		Ctx.others[0].nScore = 12;
@@ -91,7 +80,7 @@ public class HudTests : IDisposable
 		Assert.False(Ctx.others[0].bIsReady);
 		Assert.Equal(0, Ctx.others[0].nScore);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(GameState.Phase.Initialization, RaceTests.Built().phase);
+		Assert.Equal(GameState.Phase.Initialization, Built().phase);
 	}
 
 	[Theory]
@@ -100,8 +89,8 @@ public class HudTests : IDisposable
 	[InlineData(9, DifficultyLevel.HARD, 9, DifficultyLevel.HARD, "CutScene_Fin")]
 	public void ContinueGoesToTheNextConflict(int nConflict, DifficultyLevel difficulty, int nNext, DifficultyLevel nextDifficulty, string sLevel)
 	{
-		GameState gs = RaceTests.StartRace(ctx => { ctx.selectedConflict = nConflict; ctx.m_difficulty = difficulty; });
-		RaceTests.Finish(gs);
+		GameState gs = StartRace(ctx => { ctx.selectedConflict = nConflict; ctx.m_difficulty = difficulty; });
+		Finish(gs);
 		Click(gs.hud.ContinueButtonEndMenu, 1.2f);
 		Assert.Equal(nNext, Ctx.selectedConflict);
 		Assert.Equal(nextDifficulty, Ctx.m_difficulty);
@@ -112,20 +101,20 @@ public class HudTests : IDisposable
 	[Fact]
 	public void QuitAsksThenNextHidesTheEndButtons()
 	{
-		GameState gs = RaceTests.StartRace();
-		RaceTests.Finish(gs);
+		GameState gs = StartRace();
+		Finish(gs);
 		Hud hud = gs.hud;
 		hud.Quit(null);
 		EngineHost.Frame();
-		Click(hud.m_BuyPopup.m_noButton);
+		Click(hud.m_BuyPopup.m_noButton, 0.1f);
 		Assert.False(EngineHost.QuitRequested);
 		hud.Quit(null);
 		EngineHost.Frame();
-		Click(hud.m_BuyPopup.m_yesButton);
+		Click(hud.m_BuyPopup.m_yesButton, 0.1f);
 		Assert.True(EngineHost.QuitRequested);
 
 		Vector3 v3Continue = hud.ContinueButtonEndMenu.transform.localPosition;
-		Click(hud.NextButtonEndMenu);
+		Click(hud.NextButtonEndMenu, 0.1f);
 		Assert.False(hud.ContinueButtonEndMenu.gameObject.active || hud.RestartButtonEndMenu.gameObject.active
 			|| hud.QuitButtonEndMenu.gameObject.active || hud.SelectConflictButton.gameObject.active);
 		Assert.Equal(-v3Continue, hud.RestartButtonEndMenu.transform.localPosition);
@@ -134,15 +123,15 @@ public class HudTests : IDisposable
 	[Fact]
 	public void BackToWorldMapOrMenuLeavesTheRace()
 	{
-		GameState gs = RaceTests.StartRace();
-		RaceTests.Finish(gs);
+		GameState gs = StartRace();
+		Finish(gs);
 		Click(gs.hud.SelectConflictButton, 1.2f);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.True(Ctx.m_bGetToCorrectRaceMenu);
 
 		// A network race's end leaves without telling the other player and tears the network down.
-		gs = RaceTests.StartNetRace(true);
-		RaceTests.Finish(gs);
+		gs = NetRace(true);
+		Finish(gs);
 		Click(gs.hud.QuitButtonEndMenu, 1.2f);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.False(Ctx.m_bGetToCorrectRaceMenu);
@@ -154,11 +143,11 @@ public class HudTests : IDisposable
 	[Fact]
 	public void DifficultyMenuSetsTheDifficulty()
 	{
-		Hud hud = Racing();
+		Hud hud = RaceHud();
 		Assert.False(hud.DifficultyMenu.active);
 		hud.ShowDifficultyMenu();
 		Assert.True(hud.DifficultyMenu.active);
-		Click(hud.DifficultyMenu.transform.Find("DifficultyButtons/Diff3Button").GetComponent<UIButton>());
+		Click(hud.DifficultyMenu.transform.Find("DifficultyButtons/Diff3Button").GetComponent<UIButton>(), 0.1f);
 		Assert.Equal(DifficultyLevel.HARD, Ctx.m_difficulty);
 		Assert.False(hud.DifficultyMenu.active);
 	}
@@ -166,7 +155,7 @@ public class HudTests : IDisposable
 	[Fact]
 	public void CrashAndWrongWayEffectsAndDistanceTexts()
 	{
-		Hud hud = Racing();
+		Hud hud = RaceHud();
 		Func<int, bool> shown = i => hud.GFX_SpriteArray[i].renderer.enabled && hud.GFX_SpriteArray[i].GetComponentInChildren<SpriteText>().renderer.enabled;
 		Assert.False(shown(0) || shown(1));
 		hud.ShowGFX(Hud.GFX.CRASH);

@@ -2,43 +2,19 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestUtil;
 
 // Jobs 4-10, 25, 26: the main menu from RootMenu.Start, in the menu scene kept as data (Data/MenuScene.json).
 public class MenuTests : IDisposable
 {
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); } // no script may have thrown
 
-	static Transform s_scene;
-	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
 	static RootMenu Root { get { return Find<RootMenu>("RootMenu"); } }
-	static T Find<T>(string path) where T : Component { return s_scene.Find(path).GetComponent<T>(); }
-	static GameObject Go(string path) { return s_scene.Find(path).gameObject; }
 	static bool Shown(string path) { return Go(path).renderer.enabled; }
-
-	// Loads the menu scene and runs its start sequence; bNamed: a save whose player name is validated (no first-start popup).
-	public static Transform LoadMenu(bool bNamed = true, Action<GameContext> setup = null)
-	{
-		EngineHost.Reset();
-		if (setup != null) setup(Ctx);
-		if (bNamed) { Ctx.InitSaveData(); Ctx.ValidatePlayerName(); }
-		s_scene = ((GameObject)GameObject.Instantiate(EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", "MenuScene.json")))).transform;
-		EngineHost.Run(8f);
-		return s_scene;
-	}
-
-	public static void Click(string path, float fRun = 2.2f) { Click(Find<UIButton>(path), fRun); }
-
-	public static void Click(UIButton btn, float fRun)
-	{
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = btn.whenToInvoke;
-		btn.OnInput(ref ptr);
-		EngineHost.Run(fRun);
-	}
 
 	static void Back() { Input.PressButton("Back"); EngineHost.Run(2.2f); }
 	static void Type(string sCode) { Input.SetInputString(sCode); EngineHost.Frame(); }
-	static bool CamAt(int nPose) { return (Find<Camera>("CarCamera").transform.localPosition - s_scene.Find("CamPos/" + nPose).localPosition).magnitude < 0.01f; }
+	static bool CamAt(int nPose) { return (Find<Camera>("CarCamera").transform.localPosition - Scene.Find("CamPos/" + nPose).localPosition).magnitude < 0.01f; }
 
 	[Fact]
 	public void StartSequenceThenPagesBackButtonsAndBackKey()
@@ -68,7 +44,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void LeavingTheGarageOnALockedCarSelectsTheLastUnlockedOne()
 	{
-		LoadMenu(true, c => c.selectedCar = 1);
+		LoadMenu(true, s => Ctx.selectedCar = 1);
 		Click("Solo/3_Garage");
 		Assert.Equal((int)MenuType.Garage, Root.nCurrentFocus);
 		Click("Garage/BackTitle");
@@ -80,7 +56,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void BackFromAFreeRunOpensTheWorldMap()
 	{
-		LoadMenu(true, c => c.m_bGetToCorrectRaceMenu = true);
+		LoadMenu(true, s => Ctx.m_bGetToCorrectRaceMenu = true);
 		Assert.Equal((int)MenuType.World, Root.nCurrentFocus);
 		Assert.False(Ctx.m_bGetToCorrectRaceMenu);
 		Assert.False(Shown("Solo/1_Play"));
@@ -173,6 +149,7 @@ public class MenuTests : IDisposable
 		Click("Solo/4_Options");
 		Find<UISlider>("Option/slider_bgm").Value = 0.25f;
 		Click("Option/FlightUpDown", 0.1f);
+		Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore = true;
 		Click("Option/Reinit", 0.1f);
 		Assert.True(Root.m_BuyPopup.IsPopupOpened);
 		Assert.Equal("Erase all your progress?", Find<SpriteText>("BuyPopup/Text").Text);
@@ -186,6 +163,8 @@ public class MenuTests : IDisposable
 		Assert.Equal("Off", Find<PackedSprite>("Option/FlightUpDown/Toggle").curAnim);
 		Assert.False(Ctx.IsPlayerNameValidated());
 		Assert.Equal("Player", Find<SpriteText>("PlayerPanel/Name").Text);
+		Assert.False(Ctx.GetSaveGame().scoreData.entries[0][0].bIsPlayerScore);
+		Assert.False(SaveGame.FromJson(File.ReadAllText(Path.Combine(Application.persistentDataPath, GameContext.SAVE_FILE))).bPlayerNameValidated);
 		Assert.Equal("Your progress has been erased.", Find<SpriteText>("BuyPopup/Text").Text);
 		Click("BuyPopup/OK", 0.1f);
 		Assert.False(Root.m_BuyPopup.IsPopupOpened);
@@ -230,7 +209,7 @@ public class MenuTests : IDisposable
 		Type("menu_bkg");
 		Assert.False(Go("Bkg").active);
 		EngineHost.Frame();
-		Assert.Null(s_scene.Find("Decor"));
+		Assert.Null(Scene.Find("Decor"));
 
 		GameContext.SHOW_FPS = true;
 		try

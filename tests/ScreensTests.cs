@@ -1,48 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
+using static TestUtil;
 
 // Jobs 11, 12, 13, 21, 24: records, free-run race bar and start, map menu, freemium popup, rewards box.
 public class ScreensTests
 {
-	static GameContext Ctx { get { return GameSingleton.Instance.context; } }
-
-	public static void Input(Component c, POINTER_INFO.INPUT_EVENT evt)
-	{
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = evt;
-		c.GetComponent<UIButton>().OnInput(ref ptr);
-	}
-
-	static Transform s_scene;
-
-	/// <summary>
-	/// The menu scene kept as data (Data/MenuScene.json), edited before it starts, with a validated player name.
-	/// </summary>
-	public static Transform LoadMenu(Action<Transform> edit = null)
-	{
-		EngineHost.Reset();
-		Ctx.InitSaveData();
-		Ctx.ValidatePlayerName();
-		GameObject prefab = EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", "MenuScene.json"));
-		if (edit != null)
-		{
-			edit(prefab.transform);
-		}
-		s_scene = ((GameObject)Object.Instantiate(prefab)).transform;
-		EngineHost.Run(8f);
-		return s_scene;
-	}
-
-	public static void Click(string sPath, float fRun = 2.2f)
-	{
-		Input(s_scene.Find(sPath), POINTER_INFO.INPUT_EVENT.TAP);
-		EngineHost.Run(fRun);
-	}
-
 	public static T Add<T>(string sName, Transform parent) where T : Component
 	{
 		GameObject go = new GameObject(sName);
@@ -89,14 +54,14 @@ public class ScreensTests
 		}
 		SpriteText track = records.m_trackChoice.m_text, diff = records.m_difficultyChoice.m_text;
 		Assert.Equal("Conflict 1", track.Text);
-		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(records.m_trackChoice.m_leftBtn);
 		Assert.Equal("Conflict 10", track.Text);
-		Input(records.m_trackChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(records.m_trackChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(records.m_trackChoice.m_rightBtn);
+		Click(records.m_trackChoice.m_rightBtn);
 		Assert.Equal("Conflict 2", track.Text);
-		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(records.m_trackChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(records.m_difficultyChoice.m_rightBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(records.m_trackChoice.m_leftBtn);
+		Click(records.m_trackChoice.m_leftBtn);
+		Click(records.m_difficultyChoice.m_rightBtn);
 		Assert.Equal("Normal", diff.Text);
 		GameConfig cfg = GameSingleton.Instance.config;
 		ScoreEntry[] table = Ctx.GetSaveGame().scoreData.entries[9 + 10];
@@ -109,10 +74,10 @@ public class ScreensTests
 			Assert.Equal(nRow == 1 ? cfg.m_userScoreColor : cfg.m_aiScoreColor, name.color);
 		}
 		Assert.Equal("1,234,567", records.transform.Find("Score/value_2_1").GetComponent<SpriteText>().Text);
-		Input(records.m_difficultyChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(records.m_difficultyChoice.m_leftBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(records.m_difficultyChoice.m_leftBtn);
+		Click(records.m_difficultyChoice.m_leftBtn);
 		Assert.Equal("Hard", diff.Text);
-		Input(records.m_LeaderBoardBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(records.m_LeaderBoardBtn);
 		Assert.Equal(new[] { GameSingleton.GetLeaderBoardID(9, 2) }, lwLeaderBoard.ShownLeaderBoards);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -121,7 +86,7 @@ public class ScreensTests
 	public void RaceBarPlacesSlidesAndAClickedRaceLoadsTheRace()
 	{
 		// The window narrowed to -280..280 (placements at +-300, end pieces 20 wide): the bar, 500 + 230 long, slides.
-		Transform scene = LoadMenu(prefab =>
+		Transform scene = LoadMenu(true, prefab =>
 		{
 			GameSingleton.Instance.config.trackOrderArray = new[] { 2, 0, 1 };
 			prefab.Find("Map/RaceBar/LeftPlacement").localPosition = Vector3.left * 300;
@@ -133,20 +98,18 @@ public class ScreensTests
 		{
 			Assert.Equal(Vector3.zero, bar.Find("Slots/" + order[i] + "/Race" + i).localPosition);
 		}
-		Component left = bar.Find("Left").GetComponent<UIButton>(), right = bar.Find("Right").GetComponent<UIButton>();
+		UIButton left = bar.Find("Left").GetComponent<UIButton>(), right = bar.Find("Right").GetComponent<UIButton>();
 		Assert.Equal(-280f, bar.localPosition.x);
-		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, ((UIButton)left).controlState);
-		Input(right, POINTER_INFO.INPUT_EVENT.PRESS);
-		EngineHost.Frame();
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, left.controlState);
+		Click(right, 1f / 30f, POINTER_INFO.INPUT_EVENT.PRESS);
 		Assert.Equal(-280f - 100f - 10f, bar.localPosition.x, 3);
-		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, ((UIButton)left).controlState);
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, left.controlState);
 		EngineHost.Run(1f);
 		Assert.Equal(-450f, bar.localPosition.x);
-		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, ((UIButton)right).controlState);
-		Input(left, POINTER_INFO.INPUT_EVENT.PRESS);
-		EngineHost.Run(1f);
+		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, right.controlState);
+		Click(left, 1f, POINTER_INFO.INPUT_EVENT.PRESS);
 		Assert.Equal(-280f, bar.localPosition.x);
-		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, ((UIButton)right).controlState);
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, right.controlState);
 
 		EngineHost.RegisterScene("Race", () => { });
 		Click("Solo/1_Play");
@@ -171,8 +134,7 @@ public class ScreensTests
 			MapMenu map = new GameObject("MapMenu").AddComponent<MapMenu>();
 			map.ButtonArray = new UIActionBtn[] { Add<UIActionBtn>("0", map.transform), Add<UIActionBtn>("1", map.transform), Add<UIActionBtn>("2", map.transform) };
 			EngineHost.Frame();
-			Input(map.ButtonArray[i], POINTER_INFO.INPUT_EVENT.TAP);
-			EngineHost.Run(0.1f);
+			Click(map.ButtonArray[i], 0.1f);
 			Assert.Equal(scenes[i], Application.loadedLevelName);
 		}
 	}
@@ -197,13 +159,13 @@ public class ScreensTests
 		iOSTools.ActivityIndicatorRequests.Clear();
 		Freemium f = MakeFreemium();
 		Assert.False(f.m_psPopup.gameObject.active);
-		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(f.m_menuBtn);
 		Assert.True(f.m_psPopup.gameObject.active && f.m_psPopup.renderer.enabled);
-		Input(f.m_backBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(f.m_backBtn);
 		Assert.False(f.m_psPopup.gameObject.active || f.m_psPopup.renderer.enabled);
 
-		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(f.m_buyBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(f.m_menuBtn);
+		Click(f.m_buyBtn);
 		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_restoreBtn.controlState);
 		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_backBtn.controlState);
 		// The store's answer comes back by name to the object InAppPurchase was given; here it is unpaid.
@@ -215,8 +177,8 @@ public class ScreensTests
 		Object.Destroy(f.gameObject);
 		EngineHost.Frame();
 		f = MakeFreemium();
-		Input(f.m_menuBtn, POINTER_INFO.INPUT_EVENT.TAP);
-		Input(f.m_restoreBtn, POINTER_INFO.INPUT_EVENT.TAP);
+		Click(f.m_menuBtn);
+		Click(f.m_restoreBtn);
 		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_buyBtn.controlState);
 		f.IAPRestoreCompletedTransactionEnded("");
 		Assert.True(GameContext.IsFreemiumVersion());

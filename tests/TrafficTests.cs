@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestUtil;
 
 // Job 16 (traffic) from a race started as EntryPoint does it, and the rules it rests on.
 public class TrafficTests
@@ -10,21 +11,13 @@ public class TrafficTests
 	TrafficManager m_traffic;
 	NeverEndingPath m_path;
 
-	void StartRace()
+	void Race()
 	{
-		EngineHost.Reset();
-		EntryPoint entry = new GameObject("EntryPoint").AddComponent<EntryPoint>();
-		entry.sceneMode = SceneMode.Race;
-		Assert.True(EngineHost.RunUntil(() => entry.gameState != null && entry.gameState.phase == GameState.Phase.Racing, 10f));
-		m_gameState = entry.gameState;
+		StartRace();
+		m_gameState = Racing();
 		m_traffic = m_gameState.GetComponent<TrafficManager>();
 		m_path = GameSingleton.Instance.pathAdapter;
 		EngineHost.Run(0.5f);
-	}
-
-	static T Field<T>(object o, string name)
-	{
-		return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 	}
 
 	int[] Bubbles() { return Field<CyclicArray<TrafficBubble>>(m_traffic, "m_trafficBubbles").Select(b => b.nGlobalBubbleIndex).ToArray(); }
@@ -56,7 +49,7 @@ public class TrafficTests
 	[Fact]
 	public void BubblesFollowTheCarBringingTheirSegmentsEncountersAndTheBoss()
 	{
-		StartRace();
+		Race();
 		Assert.Equal(16f, m_path.currentPathPointIndex, 2);
 		Assert.Equal(new[] { 0, 1, 2 }, Bubbles());
 		// Segments 0-2: 2 + 2 + 3 obstacles, 1 + 1 collectibles; enemies of segments 0 and 1, then the limit of 2.
@@ -93,21 +86,21 @@ public class TrafficTests
 		Assert.True(m_gameState.m_bBossSpawned);
 		DriveTo(104.5f);
 		Assert.Equal(GameState.Phase.EndOfRace, m_gameState.phase);
-		Assert.Single(Enemies().Where(e => e.m_type == FF_EnemyType.BOSS));
+		Assert.Single(Enemies(), e => e.m_type == FF_EnemyType.BOSS);
 	}
 
 	[Fact]
 	public void RaceBelowMinusOneBringsRandomEncounters()
 	{
-		StartRace();
-		GameSingleton.Instance.context.selectedRace = -2;
+		Race();
+		Ctx.selectedRace = -2;
 		foreach (FF_EnemyBase enemy in Enemies())
 			enemy.m_enemyPreset.m_fHP = 0f;
 		DriveTo(24.2f);
 		TrafficBubble bubble = Field<CyclicArray<TrafficBubble>>(m_traffic, "m_trafficBubbles")[2];
 		Assert.Equal(3, bubble.nGlobalBubbleIndex);
-		Assert.NotEmpty(Field<List<FF_ObstacleBase>>(m_traffic, "m_obstacleList").Where(o => o.m_bubbleRef == bubble));
-		Assert.Single(Field<List<FF_CollectibleBase>>(m_traffic, "m_collectibleList").Where(c => c.m_bubbleRef == bubble));
+		Assert.Contains(Field<List<FF_ObstacleBase>>(m_traffic, "m_obstacleList"), o => o.m_bubbleRef == bubble);
+		Assert.Single(Field<List<FF_CollectibleBase>>(m_traffic, "m_collectibleList"), c => c.m_bubbleRef == bubble);
 		FF_EnemyBase random = Enemies().Last();
 		Assert.Equal(FF_EnemyType.KAMIKAZE, random.m_type);
 		Assert.StartsWith("Enemy_3_", random.name);
@@ -116,7 +109,7 @@ public class TrafficTests
 	[Fact]
 	public void PlayerTargetIsTheBestScoringEnemyThatAccepts()
 	{
-		StartRace();
+		Race();
 		m_traffic.SetActive(false);
 		FF_CarGameplay car = m_gameState.playerObj.GetComponent<FF_CarGameplay>();
 		SteeringAI near = Enemies()[0].m_steeringAI, far = Enemies()[1].m_steeringAI;
@@ -141,7 +134,7 @@ public class TrafficTests
 	[Fact]
 	public void RangeQueriesAndInstanceSpeed()
 	{
-		StartRace();
+		Race();
 		m_traffic.SetActive(false);
 		SteeringAI ai = Enemies()[1].m_steeringAI;
 		float fIndex = ai.GlobalPathIndex;
@@ -176,7 +169,7 @@ public class TrafficTests
 	[Fact]
 	public void AIWrapsBetweenBubblesByTheValidBubblePathIndex()
 	{
-		StartRace();
+		Race();
 		m_traffic.SetActive(false);
 		CyclicArray<TrafficBubble> bubbles = Field<CyclicArray<TrafficBubble>>(m_traffic, "m_trafficBubbles");
 		SteeringAI ai = Enemies()[1].m_steeringAI;

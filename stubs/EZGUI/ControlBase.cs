@@ -22,11 +22,6 @@ public abstract class ControlBase : SpriteRoot, IUIObject
 		changeDelegate = del;
 	}
 
-	public void AddValueChangedDelegate(EZValueChangedDelegate del)
-	{
-		changeDelegate += del;
-	}
-
 	public virtual void OnInput(ref POINTER_INFO ptr)
 	{
 		if (controlIsEnabled && ptr.evt == whenToInvoke && changeDelegate != null)

@@ -37,14 +37,4 @@ public abstract class SpriteRoot : MonoBehaviour
 	{
 		pixelDimensions = v;
 	}
-
-	public void Hide(bool bHide)
-	{
-		renderer.enabled = !bHide;
-	}
-
-	public bool IsHidden()
-	{
-		return !renderer.enabled;
-	}
 }

@@ -10,9 +10,6 @@ public class SpriteText : SpriteRoot
 	public float characterSize = 1f;
 	public float offsetZ;
 	public Anchor_Pos Anchor = Anchor_Pos.Upper_Left;
-	public Alignment_Type alignment = Alignment_Type.Left;
-	public TextAsset font;
-	public Material fontMaterial;
 
 	public string Text
 	{
@@ -27,13 +24,10 @@ public class SpriteText : SpriteRoot
 
 	public void SetFont(TextAsset newFont, Material mat)
 	{
-		font = newFont;
-		fontMaterial = mat;
 	}
 
 	public void SetAlignment(Alignment_Type a)
 	{
-		alignment = a;
 	}
 
 	public void SetAnchor(Anchor_Pos a)

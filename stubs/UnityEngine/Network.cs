@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (version 3 API): legacy networking (recorded, one process is one player, no peer simulated) and WWW.
+// Stand-in for the Unity engine (version 3 API): legacy networking (recorded, one process is one player, no peer simulated).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,18 +15,11 @@ namespace UnityEngine
 	}
 	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
 	public enum RPCMode { Server = 0, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
-	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
 
 	public struct NetworkPlayer
 	{
 		internal int m_index;
 		public NetworkPlayer(int index) { m_index = index; }
-		public string ipAddress { get { return "127.0.0.1"; } }
-		public int port { get { return Network.s_port; } }
-		public string externalIP { get { return ipAddress; } }
-		public string guid { get { return m_index.ToString(); } }
-		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.m_index == b.m_index; }
-		public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.m_index != b.m_index; }
 		public override bool Equals(object o) { return o is NetworkPlayer p && p.m_index == m_index; }
 		public override int GetHashCode() { return m_index; }
 		public override string ToString() { return m_index.ToString(); }
@@ -36,8 +29,6 @@ namespace UnityEngine
 	{
 		internal int m_id;
 		public static NetworkViewID unassigned { get { return new NetworkViewID(); } }
-		public bool isMine { get { return true; } }
-		public NetworkPlayer owner { get { return Network.player; } }
 		public static bool operator ==(NetworkViewID a, NetworkViewID b) { return a.m_id == b.m_id; }
 		public static bool operator !=(NetworkViewID a, NetworkViewID b) { return a.m_id != b.m_id; }
 		public override bool Equals(object o) { return o is NetworkViewID v && v.m_id == m_id; }
@@ -45,12 +36,7 @@ namespace UnityEngine
 		public override string ToString() { return m_id == 0 ? "Unassigned" : "AllocatedID: " + m_id; }
 	}
 
-	public struct NetworkMessageInfo
-	{
-		public double timestamp { get; internal set; }
-		public NetworkPlayer sender { get; internal set; }
-		public NetworkView networkView { get; internal set; }
-	}
+	public struct NetworkMessageInfo { }
 
 	public class BitStream
 	{
@@ -59,16 +45,8 @@ namespace UnityEngine
 		public bool isWriting { get; internal set; } = true;
 		public bool isReading { get { return !isWriting; } }
 		void Sync<T>(ref T value) { if (isWriting) m_values.Add(value); else value = (T)m_values[m_read++]; }
-		public void Serialize(ref bool value) { Sync(ref value); }
-		public void Serialize(ref char value) { Sync(ref value); }
-		public void Serialize(ref short value) { Sync(ref value); }
-		public void Serialize(ref int value) { Sync(ref value); }
-		public void Serialize(ref float value) { Sync(ref value); }
-		public void Serialize(ref float value, float maxDelta) { Sync(ref value); }
 		public void Serialize(ref Quaternion value) { Sync(ref value); }
 		public void Serialize(ref Vector3 value) { Sync(ref value); }
-		public void Serialize(ref NetworkPlayer value) { Sync(ref value); }
-		public void Serialize(ref NetworkViewID value) { Sync(ref value); }
 	}
 
 	public static class Network
@@ -81,16 +59,10 @@ namespace UnityEngine
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
 		public static NetworkPlayer player { get; private set; }
 		public static NetworkPlayer[] connections { get { return s_connections.ToArray(); } }
-		public static int maxConnections { get; set; }
-		public static float sendRate { get; set; } = 15f;
-		public static bool isMessageQueueRunning { get; set; } = true;
-		public static double time { get { return Runtime.s_realTime; } }
-		public static bool useNat { get; set; }
-		public static string incomingPassword { get; set; } = "";
 		internal static void Reset()
 		{
 			s_viewIds = 0; s_players = 1; s_port = 0; s_connections.Clear();
-			peerType = NetworkPeerType.Disconnected; player = new NetworkPlayer(0); maxConnections = 0;
+			peerType = NetworkPeerType.Disconnected; player = new NetworkPlayer(0);
 			NetworkView.SentRPCs.Clear();
 		}
 		static Network() { Reset(); }
@@ -99,22 +71,19 @@ namespace UnityEngine
 		{
 			EngineHost.NetworkEvents.Add("InitializeServer " + listenPort);
 			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
-			maxConnections = connections; s_port = listenPort; Network.useNat = useNat;
+			s_port = listenPort;
 			peerType = NetworkPeerType.Server; player = new NetworkPlayer(0);
 			Runtime.Broadcast("OnServerInitialized");
 			return NetworkConnectionError.NoError;
 		}
-		public static NetworkConnectionError InitializeServer(int connections, int listenPort) { return InitializeServer(connections, listenPort, false); }
-		public static NetworkConnectionError Connect(string IP, int remotePort) { return Connect(IP, remotePort, ""); }
-		public static NetworkConnectionError Connect(string IP, int remotePort, string password)
+		public static NetworkConnectionError Connect(string IP, int remotePort)
 		{
 			EngineHost.NetworkEvents.Add("Connect " + IP + ":" + remotePort);
 			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
 			s_port = remotePort; peerType = NetworkPeerType.Client; player = new NetworkPlayer(s_players++);
 			return NetworkConnectionError.NoError;
 		}
-		public static void Disconnect() { Disconnect(200); }
-		public static void Disconnect(int timeout)
+		public static void Disconnect()
 		{
 			EngineHost.NetworkEvents.Add("Disconnect");
 			if (peerType == NetworkPeerType.Disconnected) return;
@@ -128,38 +97,16 @@ namespace UnityEngine
 			if (isClient) Runtime.Broadcast("OnConnectedToServer"); else Runtime.Broadcast("OnPlayerConnected", p);
 			return p;
 		}
-		internal static void RemovePeer(NetworkPlayer p) { s_connections.Remove(p); Runtime.Broadcast("OnPlayerDisconnected", p); }
-		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification) { EngineHost.NetworkEvents.Add("CloseConnection " + target); RemovePeer(target); }
 		public static NetworkViewID AllocateViewID() { return new NetworkViewID { m_id = ++s_viewIds }; }
-		public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
-		{
-			EngineHost.NetworkEvents.Add("Instantiate " + prefab.name);
-			Object o = Object.Instantiate(prefab, position, rotation);
-			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-			foreach (NetworkView v in go.GetComponentsInChildren<NetworkView>(true)) v.viewID = AllocateViewID();
-			return o;
-		}
-		public static void Destroy(NetworkViewID viewID) { NetworkView v = NetworkView.Find(viewID); if (v != null) Object.Destroy(v.gameObject); }
-		public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
-		public static void RemoveRPCs(NetworkPlayer player) { }
-		public static void RemoveRPCs(NetworkViewID viewID) { }
-		public static void RemoveRPCsInGroup(int group) { }
-		public static void DestroyPlayerObjects(NetworkPlayer player) { }
-		public static void SetSendingEnabled(int group, bool enabled) { }
-		public static int GetAveragePing(NetworkPlayer player) { return 0; }
-		public static int GetLastPing(NetworkPlayer player) { return 0; }
 	}
 
 	public class SentRPC
 	{
-		public NetworkView View;
 		public string Name;
 		public RPCMode Mode;
 		public object[] Args;
 		public string viewName;
 		public string name { get { return Name; } }
-		public RPCMode mode { get { return Mode; } }
-		public object[] args { get { return Args; } }
 		public override string ToString() { return viewName + "." + Name + "(" + string.Join(", ", Args.Select(a => a?.ToString() ?? "null")) + ") " + Mode; }
 	}
 
@@ -168,38 +115,24 @@ namespace UnityEngine
 		public static readonly List<SentRPC> SentRPCs = new List<SentRPC>();
 		public NetworkViewID viewID { get; set; }
 		public Component observed { get; set; }
-		public NetworkStateSynchronization stateSynchronization { get; set; } = NetworkStateSynchronization.ReliableDeltaCompressed;
-		public int group { get; set; }
-		public bool isMine { get { return true; } }
-		public NetworkPlayer owner { get { return Network.player; } }
 		internal override void EngineAwake() { if (viewID == NetworkViewID.unassigned) viewID = Network.AllocateViewID(); }
 
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			SentRPCs.Add(new SentRPC { View = this, viewName = this.name, Name = name, Mode = mode, Args = args ?? new object[0] });
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Invoke(name, args, Network.player);
+			SentRPCs.Add(new SentRPC { viewName = this.name, Name = name, Mode = mode, Args = args ?? new object[0] });
+			if (mode == RPCMode.All || mode == RPCMode.AllBuffered) Invoke(name, args);
 		}
-		public void RPC(string name, NetworkPlayer target, params object[] args)
-		{
-			SentRPCs.Add(new SentRPC { View = this, viewName = this.name, Name = name, Mode = RPCMode.Others, Args = args ?? new object[0] });
-			if (target == Network.player) Invoke(name, args, Network.player);
-		}
-		public void Deliver(string name, params object[] args) { Invoke(name, args, new NetworkPlayer(Network.isServer ? 1 : 0)); }
+		public void Deliver(string name, params object[] args) { Invoke(name, args); }
 		/// <summary>A peer's state for this view: the observed script's OnSerializeNetworkView reads these values in order.</summary>
 		public void DeliverState(params object[] values)
 		{
 			var stream = new BitStream { isWriting = false };
 			stream.m_values.AddRange(values);
 			MethodInfo m = observed == null ? null : observed.GetType().GetMethod("OnSerializeNetworkView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m != null) m.Invoke(observed, new object[] { stream, new NetworkMessageInfo { sender = new NetworkPlayer(Network.isServer ? 1 : 0), networkView = this, timestamp = Network.time } });
-		}
-		public void SetScope(NetworkPlayer player, bool relevancy) { }
-		public static NetworkView Find(NetworkViewID viewID)
-		{
-			return Runtime.LiveObjects().SelectMany(g => g.m_components.OfType<NetworkView>()).FirstOrDefault(v => !v.m_destroyed && v.viewID == viewID);
+			if (m != null) m.Invoke(observed, new object[] { stream, new NetworkMessageInfo() });
 		}
 
-		void Invoke(string name, object[] args, NetworkPlayer sender)
+		void Invoke(string name, object[] args)
 		{
 			args = args ?? new object[0];
 			bool found = false;
@@ -213,33 +146,12 @@ namespace UnityEngine
 					ParameterInfo[] ps = m.GetParameters();
 					object[] call = args;
 					if (ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(NetworkMessageInfo))
-						call = args.Concat(new object[] { new NetworkMessageInfo { sender = sender, networkView = this, timestamp = Network.time } }).ToArray();
+						call = args.Concat(new object[] { new NetworkMessageInfo() }).ToArray();
 					try { m.Invoke(mb, call); }
 					catch (Exception e) { Runtime.Report(e); }
 					break;
 				}
 			if (!found) Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to'" + this.name + "'");
 		}
-	}
-
-	public class WWW : IDisposable
-	{
-		public WWW(string url) { this.url = url; EngineHost.OpenedURLs.Add(url); }
-		public WWW(string url, WWWForm form) : this(url) { }
-		public string url { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public string error { get { return "no network in the stand-in"; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
-		public Texture2D texture { get { return new Texture2D(); } }
-		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-	}
-	public class WWWForm
-	{
-		public readonly Dictionary<string, string> fields = new Dictionary<string, string>();
-		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
-		public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(); }
 	}
 }

@@ -14,10 +14,6 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -39,9 +35,7 @@ namespace UnityEngine
 			get { if (s_persistent == null) s_persistent = Directory.CreateTempSubdirectory("standin-data-").FullName; return s_persistent; }
 			set { s_persistent = value; }
 		}
-		public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
 		public static readonly List<string> NetworkEvents = new List<string>();
-		public static readonly List<string> OpenedURLs = new List<string>();
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static void Reset()
@@ -50,14 +44,12 @@ namespace UnityEngine
 			foreach (GameObject go in Runtime.s_objects) go.m_destroyed = true;
 			Resources.Reset();
 			Runtime.Reset();
-			Input.Reset(); PlayerPrefs.Reset(); Screen.Reset(); QualitySettings.Reset(); Physics.Reset(); RenderSettings.Reset(); Shader.Reset();
+			Input.Reset(); Screen.Reset(); QualitySettings.Reset(); Physics.Reset(); Shader.Reset();
 			Network.Reset();
-			NetworkEvents.Clear(); OpenedURLs.Clear(); Exceptions.Clear();
+			NetworkEvents.Clear(); Exceptions.Clear();
 			Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
-			Random.seed = 0;
-			AudioListener.volume = 1f; AudioListener.pause = false;
+			Random.Reset();
 			Application.platform = RuntimePlatform.WindowsPlayer; Application.loadedLevelName = ""; Application.loadedLevel = 0; Application.targetFrameRate = -1;
-			SystemLanguage = SystemLanguage.English;
 			QuitRequested = false;
 			try { if (s_persistent != null && Path.GetFileName(s_persistent).StartsWith("standin-data-")) Directory.Delete(s_persistent, true); } catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { }
 			s_persistent = null;
@@ -72,10 +64,8 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { Runtime.s_scenes[name] = build; }
 		public static GameObject LoadPrefabFile(string jsonPath) { return PrefabLoader.LoadFile(jsonPath); }
 		public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
-		public static void AddLayer(string name, int n) { Runtime.s_layers[name] = n; }
 		/// <summary>The other player arrives: on a server a client joins; on a client (Connect only asks) the server accepts.</summary>
 		public static NetworkPlayer ConnectPlayer() { return Network.AddPeer(); }
-		public static void DisconnectPlayer(NetworkPlayer player) { Network.RemovePeer(player); }
 	}
 
 	internal static class Runtime
@@ -84,14 +74,12 @@ namespace UnityEngine
 		static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> s_destroys = new List<KeyValuePair<Object, double>>();
-		class Invocation { public MonoBehaviour owner; public string name; public double time; public float repeat; }
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		internal static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, int> s_layers = new Dictionary<string, int>();
 		internal static string s_pendingLevel;
 		internal static int s_building, s_frame, s_fixedSteps;
-		internal static double s_time, s_fixedTime, s_realTime, s_levelLoadTime;
+		internal static double s_time, s_fixedTime, s_realTime;
 		internal static float s_deltaTime;
 		internal static bool s_inFixed, s_inEndOfFrame;
 		static int s_idSeed;
@@ -100,11 +88,11 @@ namespace UnityEngine
 		internal static int NewId() { return ++s_idSeed; }
 		internal static void Reset()
 		{
-			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroys.Clear(); s_invokes.Clear(); s_scenes.Clear();
+			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroys.Clear(); s_scenes.Clear();
 			s_layers.Clear();
 			s_layers["Default"] = 0; s_layers["TransparentFX"] = 1; s_layers["Ignore Raycast"] = 2; s_layers["Water"] = 4;
 			s_pendingLevel = null; s_building = 0; s_frame = 0; s_fixedSteps = 0;
-			s_time = s_fixedTime = s_realTime = s_levelLoadTime = 0; s_deltaTime = 0f; s_inFixed = s_inEndOfFrame = false;
+			s_time = s_fixedTime = s_realTime = 0; s_deltaTime = 0f; s_inFixed = s_inEndOfFrame = false;
 		}
 
 		internal static void Register(GameObject go) { s_objects.Add(go); }
@@ -224,11 +212,11 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb && mb.m_awoken) Call(mb, "OnDestroy");
 			c.m_destroyed = true;
 			if (c is Behaviour b) s_behaviours.Remove(b);
-			if (c is MonoBehaviour m) { StopCoroutines(m, null); CancelInvoke(m, null); }
+			if (c is MonoBehaviour m) StopCoroutines(m, null);
 		}
 		#endregion
 
-		#region Coroutines and Invoke
+		#region Coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
 		{
 			var co = new Coroutine { m_owner = owner, m_routine = routine, m_name = name };
@@ -278,20 +266,7 @@ namespace UnityEngine
 			if (co.m_waitFrame >= s_frame) return false;
 			if (w is WaitForSeconds) return s_time >= co.m_waitUntil - 1e-7;
 			if (w is Coroutine c) return c.m_done && !c.m_stopped;
-			if (w is WWW www) return www.isDone;
 			return true;
-		}
-		internal static void Invoke(MonoBehaviour owner, string name, float time, float repeat) { s_invokes.Add(new Invocation { owner = owner, name = name, time = s_time + time, repeat = repeat }); }
-		internal static void CancelInvoke(MonoBehaviour owner, string name) { s_invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string name) { return s_invokes.Any(i => i.owner == (object)owner && i.name == name); }
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_invokes.ToArray())
-			{
-				if (i.time > s_time + 1e-7 || !s_invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.time += i.repeat; else s_invokes.Remove(i);
-				if (!i.owner.m_destroyed) Call(i.owner, i.name);
-			}
 		}
 		#endregion
 
@@ -329,7 +304,6 @@ namespace UnityEngine
 			}
 			StartPass();
 			ForRunning("Update");
-			RunInvokes();
 			Resume(ReadyAfterUpdate);
 			ForRunning("LateUpdate");
 			s_inEndOfFrame = true;
@@ -347,7 +321,6 @@ namespace UnityEngine
 			foreach (GameObject go in LiveObjects()) if (!go.m_destroyed && go.transform.m_parent == null && !go.m_dontDestroy) DestroyNow(go);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = s_scenes.Keys.ToList().IndexOf(name);
-			s_levelLoadTime = s_time;
 			Action build;
 			if (s_scenes.TryGetValue(name, out build))
 			{
