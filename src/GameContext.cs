@@ -32,7 +32,7 @@ public class GameContext : MonoBehaviour
 	public static float LANE_WIDTH = 3.5f;
 	public static string NetDebugLog = string.Empty;
 
-	public static bool isPaused { get; private set; }
+	public static bool isPaused { get { return Time.timeScale == 0f; } }
 
 	public const string SAVE_FILE = "savegame.json";
 
@@ -352,7 +352,6 @@ public class GameContext : MonoBehaviour
 
 	public void TogglePause(bool bPause)
 	{
-		isPaused = bPause;
 		Time.timeScale = bPause ? 0f : 1f;
 	}
 

@@ -41,8 +41,6 @@ public class GameState : MonoBehaviour
 	{
 		GameSingleton singleton = GameSingleton.Instance;
 		m_context = singleton.context;
-		// A race left from the pause menu (restart) starts unpaused.
-		m_context.TogglePause(false);
 		AssetHolder assets = singleton.assetHolder;
 
 		m_raceConfig = assets.GetFreeRunConfig(m_context.selectedRace);

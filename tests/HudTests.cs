@@ -80,6 +80,7 @@ public class HudTests : IDisposable
 		Assert.False(Ctx.others[0].bIsReady);
 		Assert.Equal(0, Ctx.others[0].nScore);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameContext.isPaused);
 		Assert.Equal(GameState.Phase.Initialization, Built().phase);
 	}
 
