@@ -51,7 +51,7 @@ public class Freemium : MonoBehaviour {
 	}
 
 	private void OnBuyBtn(IUIObject obj) {
-		DisablePopupButtons();
+		SetPopupButtonsState(UIButton.CONTROL_STATE.DISABLED);
 
 		iOSTools.ShowActivityIndicator(true);
 
@@ -60,7 +60,7 @@ public class Freemium : MonoBehaviour {
 	}
 
 	private void OnRestoreBtn(IUIObject obj) {
-		DisablePopupButtons();
+		SetPopupButtonsState(UIButton.CONTROL_STATE.DISABLED);
 
 		iOSTools.ShowActivityIndicator(true);
 
@@ -68,23 +68,24 @@ public class Freemium : MonoBehaviour {
 		InAppPurchase.RestoreCompletedTransactions();
 	}
 	
-	private void DisablePopupButtons() {
+	private void SetPopupButtonsState(UIButton.CONTROL_STATE state) {
 
 		if(m_backBtn != null) {		
-			m_backBtn.SetControlState(UIButton.CONTROL_STATE.DISABLED);
+			m_backBtn.SetControlState(state);
 		}
 
 		if(m_buyBtn != null) {		
-			m_buyBtn.SetControlState(UIButton.CONTROL_STATE.DISABLED);				
+			m_buyBtn.SetControlState(state);				
 		}
 
 		if(m_restoreBtn != null) {	
-			m_restoreBtn.SetControlState(UIButton.CONTROL_STATE.DISABLED);						
+			m_restoreBtn.SetControlState(state);						
 		}
 	}
 
 	public void IAPTransactionEnded(string _arg) {
 		iOSTools.ShowActivityIndicator(false);
+		SetPopupButtonsState(UIButton.CONTROL_STATE.NORMAL);
 		
 		Debug.Log("##### IAPTransactionEnded : " + InAppPurchase.GetTransactionResult() + " ## " + _arg);
 
@@ -96,6 +97,7 @@ public class Freemium : MonoBehaviour {
 
 	public void IAPRestoreCompletedTransactionEnded(string _arg) {
 		iOSTools.ShowActivityIndicator(false);
+		SetPopupButtonsState(UIButton.CONTROL_STATE.NORMAL);
 		
 		Debug.Log("##### IAPRestoreCompletedTransactionEnded : " + _arg);
 		

@@ -388,6 +388,7 @@ public class GameContext : MonoBehaviour
 		}
 		NetworkPrefabInstance = null;
 		netRcpMsg = null;
+		nNetPlayerId = 0;
 	}
 
 	#endregion

@@ -177,6 +177,9 @@ public class Hud : MonoBehaviour
 		ContinueButtonEndMenu.SetValueChangedDelegate(Continue);
         QuitButtonEndMenu.SetValueChangedDelegate(BackToMenu);
 		SelectConflictButton.SetValueChangedDelegate(BackToWorldMap);
+		MenuButton.SetValueChangedDelegate(BackToMenu);
+		AbortButton.SetValueChangedDelegate(Quit);
+		ControlsButton.SetValueChangedDelegate(obj => FF_ControlsPopup.OpenPopup());
                 
 		// A multiplayer client cannot restart the race; the delegate is cleared as well as the
 		// button greyed out, so a click does nothing.

@@ -23,5 +23,23 @@ public class UDPConnection : MonoBehaviour
 		Network.Connect(m_sAddress, m_nPort);
 		GameSingleton.Instance.context.nNetPlayerId = int.Parse(Network.player.ToString());
 	}
+
+	/// <summary>
+	/// On the server, the other player's arrival starts the race the host chose, on every player.
+	/// </summary>
+	void OnPlayerConnected(NetworkPlayer player)
+	{
+		GameContext.NetDebugLog = "OnPlayerConnected " + player.ToString();
+		networkView.RPC("OnRcpMsgStartRace", RPCMode.All, GameSingleton.Instance.context.selectedRace);
+	}
+
+	[RPC]
+	void OnRcpMsgStartRace(int nRace)
+	{
+		GameContext context = GameSingleton.Instance.context;
+		GameContext.NetDebugLog = "OnRcpMsgStartRace " + nRace;
+		context.selectedRace = nRace;
+		context.Application_LoadLevel("Race");
+	}
 	#endregion
 }

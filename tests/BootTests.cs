@@ -157,6 +157,8 @@ public class BootTests
 		Assert.NotNull(ah.GetEnemyPreset(0));
 		Assert.Same(ah.GetEnemyPreset(0), ah.GetEnemyPreset(ah.m_enemyPresetPrefabArray.Length));
 		Assert.Null(ah.GetEnemyPreset(-1));
+		// Unset preset arrays are empty: nothing is found.
+		Assert.True(ah.GetObstaclePreset(0) == null && ah.GetTrackPreset(0) == null);
 	}
 
 	[Fact]

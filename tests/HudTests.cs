@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestUtil;
@@ -100,19 +101,29 @@ public class HudTests : IDisposable
 	}
 
 	[Fact]
-	public void QuitAsksThenNextHidesTheEndButtons()
+	public void PauseMenuAbortAsksAndControlsWaitsForItsPopupThenNextHidesTheEndButtons()
 	{
-		GameState gs = StartRace();
-		Finish(gs);
-		Hud hud = gs.hud;
-		hud.Quit(null);
-		EngineHost.Frame();
+		Hud hud = RaceHud();
+		GameState gs = GameSingleton.Instance.gameState;
+		PressPause();
+		Click(hud.AbortButton, 0.1f);
 		Click(hud.m_BuyPopup.m_noButton, 0.1f);
-		Assert.False(EngineHost.QuitRequested);
-		hud.Quit(null);
-		EngineHost.Frame();
+		Assert.True(!EngineHost.QuitRequested && GameContext.isPaused);
+		Click(hud.AbortButton, 0.1f);
 		Click(hud.m_BuyPopup.m_yesButton, 0.1f);
 		Assert.True(EngineHost.QuitRequested);
+		// The Pause key waits while the controls popup is open over the pause menu.
+		Ctx.m_cheatCodes.m_bIsEnabled = false;
+		Click(hud.ControlsButton, 0.1f);
+		Assert.True(FF_ControlsPopup.IsPopupOpened());
+		PressPause();
+		Assert.True(GameContext.isPaused);
+		Click(FF_ControlsPopup.GetInstance().m_okButton, 0.1f);
+		Assert.False(FF_ControlsPopup.IsPopupOpened());
+		PressPause();
+		Assert.False(GameContext.isPaused);
+
+		Finish(gs);
 
 		Vector3 v3Continue = hud.ContinueButtonEndMenu.transform.localPosition;
 		Click(hud.NextButtonEndMenu, 0.1f);
@@ -139,6 +150,13 @@ public class HudTests : IDisposable
 		Assert.Null(Ctx.netRcpMsg);
 		Assert.Contains("Disconnect", EngineHost.NetworkEvents);
 		Assert.DoesNotContain(NetworkView.SentRPCs, r => r.name == "OnRcpMsgMainMenu");
+
+		// Menu from the pause menu of a running network race tells the other player and leaves.
+		gs = NetRace(true);
+		PressPause();
+		Click(gs.hud.MenuButton, 1.2f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal("OnRcpMsgMainMenu() OthersBuffered", Sent().Last());
 	}
 
 	[Fact]

@@ -152,7 +152,7 @@ public class ScreensTests
 	}
 
 	[Fact]
-	public void FreemiumPopupOpensBuysRestoresAndTheGameStaysFree()
+	public void FreemiumPopupOpensBuysRestoresTheGameStaysFreeAndThePopupClosesAgain()
 	{
 		EngineHost.Reset();
 		TestUtil.Boot(SceneMode.Menu);
@@ -173,6 +173,9 @@ public class ScreensTests
 		GameObject.Find("Freemium").SendMessage("IAPTransactionEnded", "FireForget_FullVersion");
 		Assert.True(GameContext.IsFreemiumVersion());
 		Assert.False(f.m_psPopup.gameObject.active);
+		Click(f.m_menuBtn);
+		Click(f.m_backBtn);
+		Assert.False(f.m_psPopup.gameObject.active);
 
 		Object.Destroy(f.gameObject);
 		EngineHost.Frame();
@@ -181,6 +184,7 @@ public class ScreensTests
 		Click(f.m_restoreBtn);
 		Assert.Equal(UIButton.CONTROL_STATE.DISABLED, f.m_buyBtn.controlState);
 		f.IAPRestoreCompletedTransactionEnded("");
+		Assert.Equal(UIButton.CONTROL_STATE.NORMAL, f.m_buyBtn.controlState);
 		Assert.True(GameContext.IsFreemiumVersion());
 		Assert.False(f.m_psPopup.gameObject.active);
 		Assert.Equal(new[] { true, false, true, false }, iOSTools.ActivityIndicatorRequests);

@@ -78,10 +78,12 @@ public static class TestUtil
 	{
 		EngineHost.Reset();
 		if (setup != null) setup(Ctx);
-		EngineHost.RegisterScene("Race", () => new GameObject("EntryPoint").AddComponent<EntryPoint>().sceneMode = SceneMode.Race);
+		RegisterRace();
 		Application.LoadLevel("Race");
 		return Built();
 	}
+
+	public static void RegisterRace() { EngineHost.RegisterScene("Race", () => new GameObject("EntryPoint").AddComponent<EntryPoint>().sceneMode = SceneMode.Race); }
 
 	public static GameState Built()
 	{

@@ -87,7 +87,7 @@ namespace UnityEngine
 		{
 			EngineHost.NetworkEvents.Add("Disconnect");
 			if (peerType == NetworkPeerType.Disconnected) return;
-			peerType = NetworkPeerType.Disconnected; s_connections.Clear(); player = new NetworkPlayer(0);
+			peerType = NetworkPeerType.Disconnected; s_connections.Clear(); player = new NetworkPlayer(0); s_players = 1;
 			Runtime.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 		}
 		internal static NetworkPlayer AddPeer()
