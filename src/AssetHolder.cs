@@ -71,9 +71,9 @@ public class AssetHolder : MonoBehaviour
 	public GameObject GetMenu_Car(int index)
 	{
 		if(GameContext.MOBILE_VERSION)
-			return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car_iOS",0);
+			return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car_iOS",index);
 		else
-		return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car",0);
+		return lwAssetHolder.GetArrayAssetElement<GameObject>("Menu_Car",index);
 	}
 
 	public GameObject GetPlayable_Car(int index)
@@ -208,7 +208,7 @@ public class AssetHolder : MonoBehaviour
 		if(GameContext.MOBILE_VERSION)
 			return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions_iOS", type);
 		else
-			return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions_iOS", type);
+			return lwAssetHolder.GetArrayAssetElement<GameObject>("Explosions", type);
 	}
 
 	public FF_EnemyPreset GetEnemyPreset(int nNumPreset)

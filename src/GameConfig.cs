@@ -177,8 +177,8 @@ public class GameConfig : MonoBehaviour {
 		
 		enemiesLayerMask = 1 << LayerMask.NameToLayer("AI");
 		
-		wallsLayerMask = LayerMask.NameToLayer("Walls");
+		wallsLayerMask = 1 << LayerMask.NameToLayer("Walls");
 		
-		obstaclesLayerMask = LayerMask.NameToLayer("Decor");
+		obstaclesLayerMask = 1 << LayerMask.NameToLayer("Decor");
 	}
 }

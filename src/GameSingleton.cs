@@ -27,9 +27,10 @@ public class GameSingleton : MonoBehaviour
 					g = new GameObject("GameSingleton");
 				}
 
-				// The component is added even when an object named GameSingleton already exists,
-				// so a scene copy gains a second instance unless it already set s_instance.
-				s_instance = g.AddComponent<GameSingleton>();
+				// An object named GameSingleton that already holds the component keeps it.
+				s_instance = g.GetComponent<GameSingleton>();
+				if (s_instance == null)
+					s_instance = g.AddComponent<GameSingleton>();
 				DontDestroyOnLoad(g);
 			}
 

@@ -346,14 +346,14 @@ public class Hud : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// fDistance is taken as metres. Miles are shown as fDistance / 1000, so 1609 becomes "1.61mi".
+	/// fDistance is taken as metres. Miles are shown as fDistance / 1609.344, so 1609 becomes "1.00mi".
 	/// </summary>
 	public string ConvertDistanceToString(float fDistance)
 	{	
 		string distanceString = string.Empty;
 		if (m_context.bShowMph)
 		{
-			distanceString = (fDistance * 0.001f).ToString("#0.00") + "mi";
+			distanceString = (fDistance / 1609.344f).ToString("#0.00") + "mi";
 		}
 		else
 		{

@@ -177,7 +177,8 @@ public class Menu : MonoBehaviour
                     {
                         color.a = Random.Range(0.1f, 1.0f);
                         btn.SetColor(color);
-                        text.SetColor(color);
+                        if (text != null)
+                            text.SetColor(color);
 
                         fTime += Time.deltaTime;
 
@@ -188,7 +189,8 @@ public class Menu : MonoBehaviour
                     if (!m_bCreditsActive)
                     {
                         btn.SetColor(Color.white);
-                        text.SetColor(Color.white);
+                        if (text != null)
+                            text.SetColor(Color.white);
                     }
                 }
 
@@ -293,6 +295,7 @@ public class Menu : MonoBehaviour
             m_SpriteArray[j].SetColor(new Color(color.r, color.g, color.b, alphaValue));
             if (m_SpriteArray[j].transform.FindChild("control_text") != null)
             {
+                color = m_SpriteArray[j].transform.FindChild("control_text").GetComponent<SpriteText>().Color;
                 (m_SpriteArray[j].transform.FindChild("control_text").GetComponent<SpriteText>()).SetColor(new Color(color.r, color.g, color.b, alphaValue));
             }
         }
@@ -814,8 +817,9 @@ public class Menu : MonoBehaviour
 		}
 		else if(m_bCreditsActive)
 		{
-			// handle the specific case of leaving the credits
+			// handle the specific case of leaving the credits; StopCredits plays the Back sound
 			StopCredits();
+			return;
 		}
 		else
 		{

@@ -20,7 +20,7 @@ public class MoneyBar : MonoBehaviour
 		// configured duration.
 		float fOldDuration = m_fTransitionDuration;
         m_fTransitionDuration = 0f;
-		Show ();
+		StartCoroutine( Show () );
         m_fTransitionDuration = fOldDuration;
     }
 	

@@ -158,9 +158,12 @@ public class NetRcpMsg : MonoBehaviour
                 }
             }
         }
-        // If no owner was found, this sets the id on the loaded prefab rather than an instance.
-        pVehicle.networkView.viewID = viewId;
-        GameContext.NetDebugLog = "Affect viewId " + viewId.ToString();
+        // Only an instance, parented to its owner, takes the id; without an owner the prefab keeps its own.
+        if (pVehicle.transform.parent != null)
+        {
+            pVehicle.networkView.viewID = viewId;
+            GameContext.NetDebugLog = "Affect viewId " + viewId.ToString();
+        }
     }
 
     public void SendRcpMsgFinishLine(int nPlayerId)
@@ -241,7 +244,7 @@ public class NetRcpMsg : MonoBehaviour
         // field after splitting.
         for (int i = 0; i < 7; i++)
         {
-            sDataText = sDataText + data.m_data[i].fValue.ToString();
+            sDataText = sDataText + data.m_data[i].fValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             sDataText = sDataText + "#";
             sDataText = sDataText + data.m_data[i].nScore.ToString();
             sDataText = sDataText + "#";
@@ -269,7 +272,7 @@ public class NetRcpMsg : MonoBehaviour
 
             for (int i = 0; i < 7; i++)
             {
-                context.otherScoreData.m_data[i].fValue = (float)System.Convert.ToDouble(sData[i * 2 + 0]);
+                context.otherScoreData.m_data[i].fValue = (float)System.Convert.ToDouble(sData[i * 2 + 0], System.Globalization.CultureInfo.InvariantCulture);
                 context.otherScoreData.m_data[i].nScore = (int)System.Convert.ToUInt32(sData[i * 2 + 1]);
                 GameContext.NetDebugLog = "OnRcpMsgEndConflict i " + i + " value " + context.otherScoreData.m_data[i].fValue + " score " + context.otherScoreData.m_data[i].nScore;
             }

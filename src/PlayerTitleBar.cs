@@ -72,7 +72,7 @@ public class PlayerTitleBar : MonoBehaviour
 			m_Plug.transform.localPosition = new Vector3( fTargetWidth, 0,0 );
 			
 			// set edit state
-			m_bIsTransitionning = true;
+			m_bIsTransitionning = false;
 		}
 	}
 	

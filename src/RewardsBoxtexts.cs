@@ -14,6 +14,8 @@ public class RewardsBoxtexts : MonoBehaviour
     public SpriteText[] m_RewardsArray;
 	private float m_fWaitingTime = 0.75f;
     private float m_fWaitingTitleTime = 0.25f;
+    // The title keys as first set; the title texts are replaced by their translations.
+    private string[] m_RewardsTitleKeys;
 
 	// Methods
 	public IEnumerator ShowRewardsMenu(IList<string> ilChangePlayerRewards)
@@ -88,7 +90,9 @@ public class RewardsBoxtexts : MonoBehaviour
         else
             size = 0;
         
-        SpriteText[] TempArray = new SpriteText[size];
+        SpriteText[] TempArray = (SpriteText[])m_RewardsArray.Clone();
+        if (m_RewardsTitleKeys == null)
+            m_RewardsTitleKeys = System.Array.ConvertAll(m_RewardsTitleArray, title => title.text);
         int[] tabArrayOutcome = new int[2];
 
         for (int i = 0; i < size; i++)
@@ -103,7 +107,7 @@ public class RewardsBoxtexts : MonoBehaviour
 
             if (nSecondDisplay < 4 && nFirstDisplay != -1 && nSecondSecondDisplay != nFirstDisplay)
             {
-                strTextTemp[nFirstDisplay] = m_RewardsTitleArray[nSecondDisplay].text;
+                strTextTemp[nFirstDisplay] = m_RewardsTitleKeys[nSecondDisplay];
                 strTextTemp[nFirstDisplay] = lwLangManager.GetInstance().GetString("str_end_" + strTextTemp[nFirstDisplay]);
                  m_RewardsTitleArray[nFirstDisplay].text = strTextTemp[nFirstDisplay];
                 nTitleArrayCounter++;
@@ -120,8 +124,7 @@ public class RewardsBoxtexts : MonoBehaviour
             nSecondSecondDisplay = nFirstDisplay;
         }
 		
-		// The value array is replaced by the packed copy, which has one slot for each reward
-		// passed in.
+		// The value array is replaced by the packed copy, which keeps every value sprite.
 		m_RewardsArray = TempArray;
         tabArrayOutcome[0] = nTitleArrayCounter;
         tabArrayOutcome[1] = nTextArrayCounter;

@@ -445,7 +445,8 @@ public class TrafficManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        for (int i = 0; i < m_trafficBubbles.Length; i++)
+        // Init builds the bubbles; a component destroyed before that has none.
+        for (int i = 0; m_trafficBubbles != null && i < m_trafficBubbles.Length; i++)
         {
             m_trafficBubbles[i].Cleanup();
         }

@@ -189,6 +189,6 @@ public class HudTests : IDisposable
 		Assert.Equal("1609m", hud.ConvertDistanceToString(1609f));
 		Ctx.bShowMph = true;
 		Assert.Equal("109yd", hud.ConvertDistanceInPathIndexToString(fHundredMeters));
-		Assert.Equal("1.61mi", hud.ConvertDistanceToString(1609f));
+		Assert.Equal("1.00mi", hud.ConvertDistanceToString(1609f));
 	}
 }

@@ -51,6 +51,7 @@ public class MenuTests : IDisposable
 		Assert.Equal(0, Ctx.selectedCar);
 		Assert.True(Root.m_PlayerCars[0].active);
 		Assert.False(Root.m_PlayerCars[1].active);
+		Assert.Equal("MenuCar1(Clone)", Root.m_PlayerCars[1].name);
 	}
 
 	[Fact]
@@ -248,5 +249,15 @@ public class MenuTests : IDisposable
 		EngineHost.Run(3f);
 		Assert.Equal(Mathf.Repeat(fX + 300f, 512f), sky.lowerLeftPixel.x, 2);
 		Assert.Equal(new Vector2(512, 256), sky.pixelDimensions);
+	}
+
+	[Fact]
+	public void AButtonWithoutALabelFlickersBackToWhite()
+	{
+		LoadMenu(true, s => s.Find("Solo/2_Records/control_text").parent = null);
+		UIButton records = Find<UIButton>("Solo/2_Records");
+		Assert.Null(records.GetComponentInChildren<SpriteText>());
+		EngineHost.Run(5f);
+		Assert.Equal(1f, records.Color.a);
 	}
 }

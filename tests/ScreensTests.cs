@@ -229,6 +229,13 @@ public class ScreensTests
 		Assert.Equal(new[] { 1f, 0f }, new[] { v[0].color.a, t[1].color.a });
 		EngineHost.Run(2f);
 		Assert.Equal(new[] { 1f, 1f, 0f, 0f }, new[] { t[1].color.a, v[1].color.a, t[2].color.a, v[2].color.a });
+
+		// Shown again: the titles come from their keys again, and every value sprite is still the box's.
+		box.StartCoroutine(box.ShowRewardsMenu(new List<string> { "5", "6", "7" }));
+		EngineHost.Run(5.5f);
+		Assert.Equal(new[] { "Cash", "Bonus", "Stars" }, new[] { t[0].text, t[1].text, t[2].text });
+		Assert.Equal(new[] { "5", "6", "7" }, new[] { v[0].text, v[1].text, v[2].text });
+		Assert.Equal(new[] { 1f, 1f, 0f }, new[] { v[2].color.a, t[2].color.a, t[3].color.a });
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -196,6 +196,15 @@ public class TrafficTests
 	}
 
 	[Fact]
+	public void DestroyedBeforeInitItLeavesWithoutError()
+	{
+		EngineHost.Reset();
+		Object.Destroy(new GameObject("Traffic").AddComponent<TrafficManager>().gameObject);
+		EngineHost.Frame();
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void RndArrayChoosesWithoutRepeatsAndIgnoresOutOfRange()
 	{
 		EngineHost.Reset();
