@@ -295,8 +295,9 @@ public class Menu : MonoBehaviour
             m_SpriteArray[j].SetColor(new Color(color.r, color.g, color.b, alphaValue));
             if (m_SpriteArray[j].transform.FindChild("control_text") != null)
             {
-                color = m_SpriteArray[j].transform.FindChild("control_text").GetComponent<SpriteText>().Color;
-                (m_SpriteArray[j].transform.FindChild("control_text").GetComponent<SpriteText>()).SetColor(new Color(color.r, color.g, color.b, alphaValue));
+                SpriteText label = m_SpriteArray[j].transform.FindChild("control_text").GetComponent<SpriteText>();
+                color = label.Color;
+                label.SetColor(new Color(color.r, color.g, color.b, alphaValue));
             }
         }
     }
