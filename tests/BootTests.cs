@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Jobs 1 (boot), 2 (logos), 3 (intro video), 22 (leaderboards), 23 (goal texts), 29 (assets); the save game and sound of the context.
+// Boot, logos, intro video, leaderboards, goal texts, assets; the save game and sound of the context.
 public class BootTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Job 17: the chase camera that GameState gives the player car.
+// The chase camera that GameState gives the player car.
 public class CameraTests : IDisposable
 {
 	public void Dispose()

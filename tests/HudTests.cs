@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Job 15: the HUD of a race that GameState built.
+// The HUD of a race that GameState built.
 public class HudTests : IDisposable
 {
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Jobs 18 (free cameras, billboard), 27 (road control points) and 28 (maths).
+// Free cameras, billboard, road control points and maths.
 public class MathAndCameraTests
 {
 	[Fact]

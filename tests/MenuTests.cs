@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Jobs 4-10, 25, 26: the main menu from RootMenu.Start, in the menu scene kept as data (Data/MenuScene.json).
+// The main menu from RootMenu.Start, in the menu scene kept as data (Data/MenuScene.json).
 public class MenuTests : IDisposable
 {
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); } // no script may have thrown

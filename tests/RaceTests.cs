@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Job 14: the race that GameState builds from resources, from EntryPoint in Race mode.
+// The race that GameState builds from resources, from EntryPoint in Race mode.
 public class RaceTests : IDisposable
 {
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }

@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 using Xunit;
 using static TestUtil;
 
-// Jobs 11, 12, 13, 21, 24: records, free-run race bar and start, map menu, freemium popup, rewards box.
+// Records, free-run race bar and start, map menu, freemium popup, rewards box.
 public class ScreensTests
 {
 	public static T Add<T>(string sName, Transform parent) where T : Component

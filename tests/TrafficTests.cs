@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestUtil;
 
-// Job 16 (traffic) from a race started as EntryPoint does it, and the rules it rests on.
+// Traffic from a race started as EntryPoint does it, and the rules it rests on.
 public class TrafficTests
 {
 	GameState m_gameState;
