@@ -384,12 +384,12 @@ public class AssetHolder : MonoBehaviour
 
 	public GameObject GetAIPrefab()
 	{
-		return (GameObject)Resources.Load("AI_Base/AI_Base") as GameObject;
+		return (GameObject)Resources.Load("AI_Base/AI_Base");
 	}
 	
 	public GameObject GetFinishLine()
 	{
-		return (GameObject)Resources.Load("FinishLine/FinishLine") as GameObject;
+		return (GameObject)Resources.Load("FinishLine/FinishLine");
 	}
 	
 	public Material GetTankTruckBurnedMat()

@@ -226,7 +226,7 @@ public class Hud : MonoBehaviour
 		// Once the ending phase starts, HUD updates and pause input stop for good in this scene.
 		if (!m_bEndingPhase)
 		{
-			GameState gameState = GameSingleton.Instance.gameState as GameState;
+			GameState gameState = GameSingleton.Instance.gameState;
 			
 			// Nothing is updated until the race has left its initialization phase.
 			if (gameState == null || gameState.phase == GameState.Phase.Initialization)
@@ -373,7 +373,7 @@ public class Hud : MonoBehaviour
     /// </summary>
     public void Pause(bool bIsPausedByOther)
 	{
-        GameState gameState = GameSingleton.Instance.gameState as GameState;
+        GameState gameState = GameSingleton.Instance.gameState;
         if(gameState.phase != GameState.Phase.Racing) {
 			return;
 		}
@@ -516,7 +516,7 @@ public class Hud : MonoBehaviour
     // back to entrance animation
     protected void BackToMenu(IUIObject obj)
     {
-        GameState gameState = GameSingleton.Instance.gameState as GameState;
+        GameState gameState = GameSingleton.Instance.gameState;
 
         // The other player is only told when the race is still running; after the end both leave
         // on their own.

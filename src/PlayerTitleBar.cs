@@ -41,7 +41,7 @@ public class PlayerTitleBar : MonoBehaviour
 			int nStarCount 		= GameSingleton.Instance.context.GetPlayerStarCount();
 			// Every 8 stars is one title rank. For example, 17 stars gives rank 2 and the key
 			// "str_menu_PlayerTitle2"; 0 stars uses the newbie key instead.
-			int nRank 			= (int)Mathf.FloorToInt( nStarCount/8 );
+			int nRank 			= Mathf.FloorToInt( nStarCount/8 );
 			string sPlayerTitleText = lwLangManager.GetInstance().GetString( nStarCount > 0 ? "str_menu_PlayerTitle"+nRank : "str_menu_PlayerNewbie" );
 			float fWidth 		= m_Text.GetWidth( sPlayerTitleText );
 			m_Text.Text 		= sPlayerTitleText;

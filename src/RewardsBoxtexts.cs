@@ -21,7 +21,7 @@ public class RewardsBoxtexts : MonoBehaviour
 	public IEnumerator ShowRewardsMenu(IList<string> ilChangePlayerRewards)
 	{	
 		int[] ntSizeOfArray = new int[2];
-		((Component)transform.parent.FindChild( "EndBoxPanel" )).gameObject.SetActiveRecursively(false);
+		transform.parent.FindChild( "EndBoxPanel" ).gameObject.SetActiveRecursively(false);
 		gameObject.SetActiveRecursively(true);
 		Color invisible = new Color(1f,1f,1f,0);
 		EndMenuButton.gameObject.SetActiveRecursively(false);

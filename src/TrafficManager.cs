@@ -243,7 +243,7 @@ public class TrafficManager : MonoBehaviour
     public void SetPlayerCar(FF_CarGameplay playerCar)
     {
         m_playerCar = playerCar;
-        if ((bool)m_playerCar)
+        if (m_playerCar)
         {
             visibilityWindowBackPercent = m_playerCar.roadForwardDot;
         }
