@@ -592,7 +592,7 @@ public class Hud : MonoBehaviour
 
         if (m_context.selectedConflict < nMaxConflictCount)
             m_context.selectedConflict++;
-        else if (nDifficulty < 2) // progress in levels of difficulty
+        else if (nDifficulty < (int)DifficultyLevel.HARD) // progress in levels of difficulty
         {
             m_context.m_difficulty = (DifficultyLevel)(nDifficulty + 1);
             m_context.selectedConflict = 0;

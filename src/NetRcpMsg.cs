@@ -242,7 +242,7 @@ public class NetRcpMsg : MonoBehaviour
         string sDataText = string.Empty;
         // Seven entries packed as "value#score#", leaving a trailing '#' and so one extra empty
         // field after splitting.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < EndScoreData.ENTRY_COUNT; i++)
         {
             sDataText = sDataText + data.m_data[i].fValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
             sDataText = sDataText + "#";
@@ -263,14 +263,14 @@ public class NetRcpMsg : MonoBehaviour
             string[] sData = sDataText.Split(separators);
 
             // Fewer than 14 fields and the message is ignored, keeping the previous score data.
-            if (sData.Length < 7 * 2)
+            if (sData.Length < EndScoreData.ENTRY_COUNT * 2)
             {
                 return;
             }
 
             context.otherScoreData = new EndScoreData();
 
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < EndScoreData.ENTRY_COUNT; i++)
             {
                 context.otherScoreData.m_data[i].fValue = (float)System.Convert.ToDouble(sData[i * 2 + 0], System.Globalization.CultureInfo.InvariantCulture);
                 context.otherScoreData.m_data[i].nScore = (int)System.Convert.ToUInt32(sData[i * 2 + 1]);

@@ -183,7 +183,7 @@ public class RecordsPopup : MonoBehaviour
 		
         // get filters values
         int nTrackIndex = 0;
-        int nTrackCount = 10;
+        int nTrackCount = ScoreData.TRACK_COUNT;
         
         // track selection
         nTrackIndex = m_trackChoice.nNumChoice;

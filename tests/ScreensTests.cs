@@ -41,7 +41,7 @@ public class ScreensTests
 		TestUtil.Boot(SceneMode.Menu);
 		Assert.False(MakeRecords().m_LeaderBoardBtn.gameObject.active);
 		lwLeaderBoard.ShownLeaderBoards.Clear();
-		Ctx.GetSaveGame().scoreData.entries[9 + 10][1] = new ScoreEntry { sName = "Me", nScore = 1234567, bIsPlayerScore = true };
+		Ctx.GetSaveGame().scoreData.entries[9 + ScoreData.TRACK_COUNT][1] = new ScoreEntry { sName = "Me", nScore = 1234567, bIsPlayerScore = true };
 		GameContext.IPHONE_VERSION = true;
 		RecordsPopup records;
 		try
@@ -64,7 +64,7 @@ public class ScreensTests
 		Click(records.m_difficultyChoice.m_rightBtn);
 		Assert.Equal("Normal", diff.Text);
 		GameConfig cfg = GameSingleton.Instance.config;
-		ScoreEntry[] table = Ctx.GetSaveGame().scoreData.entries[9 + 10];
+		ScoreEntry[] table = Ctx.GetSaveGame().scoreData.entries[9 + ScoreData.TRACK_COUNT];
 		for (int nRow = 0; nRow < ScoreData.MAX_ENTRIES; ++nRow)
 		{
 			SpriteText name = records.transform.Find("Name/value_1_" + nRow).GetComponent<SpriteText>();
