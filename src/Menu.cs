@@ -852,9 +852,6 @@ public class Menu : MonoBehaviour
 		ToggleControlState(false);
 
         // Hide buttons if credits mode is true
-		UIButton[] allButtons = m_ButtonArray;
-		UISlider[] allSliders = m_SliderArray;
-		PackedSprite[] allSprites = m_SpriteArray;
         float fTransitionRatio = 0.0f;
 		Color prevColor;
         
@@ -867,7 +864,7 @@ public class Menu : MonoBehaviour
 			float alphaValue = bActive ? 1.0f - fTransitionRatio : fTransitionRatio;
 			
 			// fade in/out all buttons
-	        foreach (UIButton button in allButtons)
+	        foreach (UIButton button in m_ButtonArray)
 	        {
 				// Buttons without a label are skipped here, so their sprites keep their alpha
 				// during this fade.
@@ -879,7 +876,7 @@ public class Menu : MonoBehaviour
 					button.spriteText.Color = new Color(prevColor.r, prevColor.g, prevColor.b, alphaValue);
 				}
 	        }
-			foreach (UISlider slider in allSliders)
+			foreach (UISlider slider in m_SliderArray)
 			{
 				if(slider)
 				{
@@ -887,7 +884,7 @@ public class Menu : MonoBehaviour
 					slider.Color = new Color(prevColor.r, prevColor.g, prevColor.b, alphaValue);
 				}
 			}
-			foreach (PackedSprite sprite in allSprites)
+			foreach (PackedSprite sprite in m_SpriteArray)
 			{
 				if(sprite)
 				{
@@ -900,7 +897,7 @@ public class Menu : MonoBehaviour
         }
 
         // Labels are snapped to the exact final alpha after the fade.
-        foreach (UIButton button in allButtons)
+        foreach (UIButton button in m_ButtonArray)
         {
 			if(button.spriteText)
 			{

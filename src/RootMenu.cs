@@ -480,11 +480,10 @@ public class RootMenu : MonoBehaviour
 			m_nCurrentFocus = -1 - 1;
 			
 			yield return StartCoroutine(FadeIn(1f, Color.black));
-			int nNextMenu = -1;
 			
 			// Passing -1 fades out the current menu without fading one in, because every menu and
 			// camera step in Transition checks for an index of 0 or more.
-			StartTransition(nNextMenu);
+			StartTransition(-1);
 			switch (m_context.raceMode)
 			{
 				case RaceMode.FreeRun:
@@ -492,8 +491,7 @@ public class RootMenu : MonoBehaviour
 				case RaceMode.Multi:
 					break;
 				default:
-					int nNextNum = (int)MenuType.Solo;
-				StartTransition(nNextNum);
+				StartTransition((int)MenuType.Solo);
 				break;
 			}
 			
@@ -505,8 +503,7 @@ public class RootMenu : MonoBehaviour
 		}
 		else
 		{
-			int nNextNum = (int)MenuType.Solo;
-			StartTransition(nNextNum);
+			StartTransition((int)MenuType.Solo);
 			
 			bool bIsPlayerNameNotValidated = !m_context.IsPlayerNameValidated();
 			// The rate prompt is shown only on the iPhone build, and never on an iPhone 4
@@ -732,12 +729,11 @@ public class RootMenu : MonoBehaviour
 		// when going to Solo.
 		StopCoroutine("CameraTurnAroundCar");
 	
-		int nWorldmap = (int)MenuType.World;
 		if (nTransitionningTo == (int)MenuType.Solo)
 		{
 			StartCoroutine("CameraTurnAroundCar");
 		}
-		else if (nTransitionningTo == nWorldmap)
+		else if (nTransitionningTo == (int)MenuType.World)
 		{
 			StartChangeCarCameraToMap();
 		}
@@ -1257,8 +1253,6 @@ public class RootMenu : MonoBehaviour
 			return;
 		}
 		
-		int nNextMenu = (int)MenuType.Garage;
-		
 		if (m_nCurrentFocus >= 0)
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
@@ -1271,7 +1265,7 @@ public class RootMenu : MonoBehaviour
 			m_BottomBar.SetVisible(false);
 		}
 
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Garage);
 	}
 
 	public void GarageClicked(IUIObject obj)
@@ -1343,8 +1337,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int)MenuType.Play;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Play);
 	}
 	
 	public void MultiClicked(IUIObject obj)
@@ -1358,8 +1351,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int) MenuType.MultiSolo;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.MultiSolo);
 	}
 
 	public void JoinClicked(IUIObject obj)
@@ -1390,8 +1382,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int)MenuType.Record;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Record);
 		if (m_RecordPopup != null)
 		{
 			m_RecordPopup.SetEnabled(true);
@@ -1411,8 +1402,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int)MenuType.Option;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Option);
 	}
 	#endregion
 	
@@ -1429,8 +1419,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int)MenuType.World;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.World);
 	}
 
 	public void BackToTitleClicked(IUIObject obj)
@@ -1441,8 +1430,7 @@ public class RootMenu : MonoBehaviour
 			return;
 		}
 		// if garage, check if the car is unlocked
-		int nGarage = (int) MenuType.Garage;
-		if (m_nCurrentFocus == nGarage)
+		if (m_nCurrentFocus == (int)MenuType.Garage)
 		{
 			// check if current car is unlocked
 			int nCurrentCarNumber = m_context.selectedCar;
@@ -1474,8 +1462,7 @@ public class RootMenu : MonoBehaviour
 		{
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
-		int nNextMenu = (int)MenuType.Solo;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Solo);
 		
 		if (m_RecordPopup != null)
 		{
@@ -1496,8 +1483,7 @@ public class RootMenu : MonoBehaviour
 			m_MenuArray[m_nCurrentFocus].ToggleControlState(false);
 		}
 
-		int nNextMenu = (int)MenuType.Play;
-		StartTransition(nNextMenu);
+		StartTransition((int)MenuType.Play);
 	}
 
 	#endregion

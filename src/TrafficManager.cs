@@ -1203,14 +1203,12 @@ public class TrafficManager : MonoBehaviour
     private void GetIndicesFromPlayer(out int nGlobalBubbleIndex, out float fBubblePathIndex, out float fControlPointIndex)
     {
         float fGlobalPathIndex = GameSingleton.Instance.pathAdapter.currentPathPointIndex;
-        int nBubblePathIndex = PathIndexPerBubble;
-
-        nGlobalBubbleIndex = Mathf.FloorToInt(fGlobalPathIndex / nBubblePathIndex);
+        nGlobalBubbleIndex = Mathf.FloorToInt(fGlobalPathIndex / PathIndexPerBubble);
         // With PathIndexPerBubble 16, a global index of 37.5 gives bubble 2, local 5.5 and control
         // point 9.375.
-        fBubblePathIndex = Mathf.Repeat(fGlobalPathIndex, nBubblePathIndex);
+        fBubblePathIndex = Mathf.Repeat(fGlobalPathIndex, PathIndexPerBubble);
         int nControlPointMultiple = 4;
-        fControlPointIndex = fGlobalPathIndex * nControlPointMultiple / nBubblePathIndex;
+        fControlPointIndex = fGlobalPathIndex * nControlPointMultiple / PathIndexPerBubble;
     }
 
     public float GetInstanceSpeed(TrafficInstance instance)

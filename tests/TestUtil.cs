@@ -33,7 +33,7 @@ public static class TestUtil
 	{
 		GameObject prefab = EngineHost.LoadPrefabFile(Path.Combine(AppContext.BaseDirectory, "Data", sName + ".json"));
 		if (edit != null) edit(prefab.transform);
-		return Scene = ((GameObject)UnityEngine.Object.Instantiate(prefab)).transform;
+		return Scene = UnityEngine.Object.Instantiate(prefab).transform;
 	}
 
 	/// <summary>
