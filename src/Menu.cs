@@ -108,7 +108,7 @@ public class Menu : MonoBehaviour
         // m_RootMenu is only set by InitDelegate, so nothing here runs before the menu is wired.
         if (m_RootMenu != null && m_SliderArray != null)
         {
-            for (int i = m_SliderArray.Length, j = 0; j < i; j++)
+            for (int nCount = m_SliderArray.Length, j = 0; j < nCount; j++)
             {
                 UISlider slider = m_SliderArray[j];
                 if (slider != null && slider.GetKnob() != null && slider.GetKnob().controlState == UIButton.CONTROL_STATE.ACTIVE)
@@ -264,7 +264,7 @@ public class Menu : MonoBehaviour
         // Renderers are turned off at alpha 0 so fully transparent items are not drawn at all.
         ToggleRenderers(alphaValue > 0.0f);
 
-        for (int i = m_ButtonArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_ButtonArray.Length, j = 0; j < nCount; j++)
         {
             // Buttons with a label fade only the label and keep the button sprite's own colour;
             // buttons without a label fade the sprite instead.
@@ -279,7 +279,7 @@ public class Menu : MonoBehaviour
                 m_ButtonArray[j].SetColor(new Color(color.r, color.g, color.b, alphaValue));
             }
         }
-        for (int i = m_SliderArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_SliderArray.Length, j = 0; j < nCount; j++)
         {
             Color color = m_SliderArray[j].Color;
             m_SliderArray[j].SetColor(new Color(color.r, color.g, color.b, alphaValue));
@@ -289,7 +289,7 @@ public class Menu : MonoBehaviour
                 m_SliderArray[j].spriteText.SetColor(new Color(color.r, color.g, color.b, alphaValue));
             }
         }
-        for (int i = m_SpriteArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_SpriteArray.Length, j = 0; j < nCount; j++)
         {
             Color color = m_SpriteArray[j].Color;
             m_SpriteArray[j].SetColor(new Color(color.r, color.g, color.b, alphaValue));
@@ -305,7 +305,7 @@ public class Menu : MonoBehaviour
     public void ApplyCommonEffects()
     {
 
-        for (int i = m_ButtonArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_ButtonArray.Length, j = 0; j < nCount; j++)
         {
             ApplyCommonEffects(m_ButtonArray[j]);
         }
@@ -318,7 +318,7 @@ public class Menu : MonoBehaviour
     public void ToggleControlState(bool bEnabled)
     {
 
-        for (int i = m_ButtonArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_ButtonArray.Length, j = 0; j < nCount; j++)
         {
             if (m_ButtonArray[j].collider != null)
             {
@@ -361,7 +361,7 @@ public class Menu : MonoBehaviour
     {
         m_RootMenu = root;
 
-        for (int i = m_ButtonArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_ButtonArray.Length, j = 0; j < nCount; j++)
         {
             UIButton btn = m_ButtonArray[j];
             
@@ -507,7 +507,7 @@ public class Menu : MonoBehaviour
                     break;
             }
         }
-        for (int i = m_SliderArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_SliderArray.Length, j = 0; j < nCount; j++)
         {
             UISlider slider = m_SliderArray[j];
             switch (slider.name)
@@ -533,7 +533,7 @@ public class Menu : MonoBehaviour
     public void UpdateVolumeSliders()
     {
 
-        for (int i = m_SliderArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_SliderArray.Length, j = 0; j < nCount; j++)
         {
             UISlider slider = m_SliderArray[j];
             switch (slider.name)
@@ -551,7 +551,7 @@ public class Menu : MonoBehaviour
 
     public void UpdateToggleFlightUpDown()
     {
-        for (int i = m_ButtonArray.Length, j = 0; j < i; j++)
+        for (int nCount = m_ButtonArray.Length, j = 0; j < nCount; j++)
         {
             UIButton btn = m_ButtonArray[j];
             if (btn.name == "FlightUpDown")
@@ -982,8 +982,8 @@ public class Menu : MonoBehaviour
             // 3.5 and offset.x 0.25. Volume buttons keep their own fixed width.
             if (b.transform.FindChild("control_text") && b.name != "BGM-Volume" && b.name != "SFX-Volume")
             {
-                SpriteText bmpFont2 = b.transform.FindChild("control_text").GetComponent<SpriteText>();
-                b.width = bmpFont2.GetWidth(bmpFont2.Text) + m_fOffsetIcon;
+                SpriteText label = b.transform.FindChild("control_text").GetComponent<SpriteText>();
+                b.width = label.GetWidth(label.Text) + m_fOffsetIcon;
                 b.offset.x = m_fOffsetIcon * 0.5f;
             }
         }

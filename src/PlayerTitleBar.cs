@@ -50,7 +50,7 @@ public class PlayerTitleBar : MonoBehaviour
 			float fTargetWidth 		= fWidth + 10f;
 			// The animation starts at minus the plug width, so the plug begins at the origin where
 			// Hide left it.
-			float fPlayerTitleWidth 	= -m_Plug.width;
+			float fStartWidth 	= -m_Plug.width;
 			float timeAccu 		= 0;
 			while( timeAccu<m_fTransitionDuration )
 			{
@@ -59,7 +59,7 @@ public class PlayerTitleBar : MonoBehaviour
 				// ends.
 				float fLerpParam = 0.5f - Mathf.Cos( ratio*Mathf.PI ) * 0.5f;
 				
-				m_Trunk.SetSize( Mathf.Lerp( fPlayerTitleWidth, fTargetWidth, fLerpParam ), m_Trunk.height );
+				m_Trunk.SetSize( Mathf.Lerp( fStartWidth, fTargetWidth, fLerpParam ), m_Trunk.height );
 				m_Plug.transform.localPosition = new Vector3( m_Trunk.width, 0,0 );
 				
 				timeAccu += Time.deltaTime;
@@ -81,7 +81,7 @@ public class PlayerTitleBar : MonoBehaviour
 		
 		if( !m_bIsHidden )
 		{
-			float fPlayerTitleWidth 	= m_Trunk.width;
+			float fStartWidth 	= m_Trunk.width;
 			float fTargetWidth 		= -m_Plug.width;
 			float timeAccu 		= 0;
 			while( timeAccu<m_fTransitionDuration )
@@ -89,7 +89,7 @@ public class PlayerTitleBar : MonoBehaviour
 				float ratio = timeAccu/m_fTransitionDuration;
 				float fLerpParam = 0.5f - Mathf.Cos( ratio*Mathf.PI ) * 0.5f;
 				
-				m_Trunk.SetSize( Mathf.Lerp( fPlayerTitleWidth, fTargetWidth, fLerpParam ), m_Trunk.height );
+				m_Trunk.SetSize( Mathf.Lerp( fStartWidth, fTargetWidth, fLerpParam ), m_Trunk.height );
 				m_Plug.transform.localPosition = new Vector3( m_Trunk.width, 0,0 );
 				
 				timeAccu += Time.deltaTime;

@@ -79,9 +79,9 @@ public class RewardsBoxtexts : MonoBehaviour
         int size;
         int nTitleArrayCounter = 0;
         int nTextArrayCounter = 0;
-        int nFirstDisplay = -1;
-        int nSecondDisplay = -1;
-        int nSecondSecondDisplay = -1;
+        int nPackedIndex = -1;
+        int nRewardIndex = -1;
+        int nPreviousPackedIndex = -1;
         
         string[] strTextTemp = new string[4];
         
@@ -90,42 +90,42 @@ public class RewardsBoxtexts : MonoBehaviour
         else
             size = 0;
         
-        SpriteText[] TempArray = (SpriteText[])m_RewardsArray.Clone();
+        SpriteText[] packedValueArray = (SpriteText[])m_RewardsArray.Clone();
         if (m_RewardsTitleKeys == null)
             m_RewardsTitleKeys = System.Array.ConvertAll(m_RewardsTitleArray, title => title.text);
         int[] tabArrayOutcome = new int[2];
 
         for (int i = 0; i < size; i++)
         {
-            // A null reward does not advance nFirstDisplay, so the check against
-            // nSecondSecondDisplay skips it. The following entries then pack into the next free
+            // A null reward does not advance nPackedIndex, so the check against
+            // nPreviousPackedIndex skips it. The following entries then pack into the next free
             // slot.
             if (ilChangePlayerRewards[i] != null)
-                nFirstDisplay++;
+                nPackedIndex++;
 
-            nSecondDisplay++;
+            nRewardIndex++;
 
-            if (nSecondDisplay < 4 && nFirstDisplay != -1 && nSecondSecondDisplay != nFirstDisplay)
+            if (nRewardIndex < 4 && nPackedIndex != -1 && nPreviousPackedIndex != nPackedIndex)
             {
-                strTextTemp[nFirstDisplay] = m_RewardsTitleKeys[nSecondDisplay];
-                strTextTemp[nFirstDisplay] = lwLangManager.GetInstance().GetString("str_end_" + strTextTemp[nFirstDisplay]);
-                 m_RewardsTitleArray[nFirstDisplay].text = strTextTemp[nFirstDisplay];
+                strTextTemp[nPackedIndex] = m_RewardsTitleKeys[nRewardIndex];
+                strTextTemp[nPackedIndex] = lwLangManager.GetInstance().GetString("str_end_" + strTextTemp[nPackedIndex]);
+                 m_RewardsTitleArray[nPackedIndex].text = strTextTemp[nPackedIndex];
                 nTitleArrayCounter++;
             }
 
-            if (nSecondDisplay < 8 && nFirstDisplay != -1 && nSecondSecondDisplay != nFirstDisplay)
+            if (nRewardIndex < 8 && nPackedIndex != -1 && nPreviousPackedIndex != nPackedIndex)
 			{
                 m_RewardsArray[i].text = ilChangePlayerRewards[i].ToString();
-			    TempArray[nFirstDisplay] = m_RewardsArray[nFirstDisplay];
-                TempArray[nFirstDisplay].text = m_RewardsArray[nSecondDisplay].text;
+			    packedValueArray[nPackedIndex] = m_RewardsArray[nPackedIndex];
+                packedValueArray[nPackedIndex].text = m_RewardsArray[nRewardIndex].text;
                 nTextArrayCounter++;
             }
 
-            nSecondSecondDisplay = nFirstDisplay;
+            nPreviousPackedIndex = nPackedIndex;
         }
 		
 		// The value array is replaced by the packed copy, which keeps every value sprite.
-		m_RewardsArray = TempArray;
+		m_RewardsArray = packedValueArray;
         tabArrayOutcome[0] = nTitleArrayCounter;
         tabArrayOutcome[1] = nTextArrayCounter;
         return tabArrayOutcome;

@@ -80,7 +80,7 @@ public class RootMenu : MonoBehaviour
 	#endregion
 	
 	#region Player
-	private FF_FlyingCar m_fFlyingCar;
+	private FF_FlyingCar m_flyingCar;
 	int m_nLastBrakeLights;
 	#endregion
 
@@ -267,9 +267,9 @@ public class RootMenu : MonoBehaviour
 			}
 			else
 			{
-				// Only the car selected at startup supplies m_fFlyingCar. Garage flying therefore
+				// Only the car selected at startup supplies m_flyingCar. Garage flying therefore
 				// always drives that car, even when the selection changes later.
-				m_fFlyingCar = m_PlayerCars[i].GetComponent<FF_FlyingCar>();
+				m_flyingCar = m_PlayerCars[i].GetComponent<FF_FlyingCar>();
 			}
 		}
 		#endregion
@@ -832,15 +832,15 @@ public class RootMenu : MonoBehaviour
 			}
 			
 			// player
-			if (m_fFlyingCar != null)
+			if (m_flyingCar != null)
 			{
 				if (nTransitionningTo == (int)MenuType.Garage)
 				{
-					m_fFlyingCar.StartFlying();
+					m_flyingCar.StartFlying();
 				}
 				else
 				{
-					m_fFlyingCar.StopFlying();
+					m_flyingCar.StopFlying();
 				}
 			}
 			

@@ -588,7 +588,7 @@ public class TrafficManager : MonoBehaviour
     {
         if (m_PNJs != null)
         {
-            int nCup = 0;
+            int nPairCount = 0;
             int nScorePairSize = m_enemyScorePairs.Length;
 
             // Iterates over a copy so the PNJ list can change during the pass without breaking
@@ -603,42 +603,42 @@ public class TrafficManager : MonoBehaviour
 
                     float fEnemyScore = steeringAI.m_enemyBase.ComputeTargetScoreForPlayer();
                     // Only the first entries that fit the 20 preallocated pairs are considered.
-                    // Pairs past nCup keep stale data from earlier frames and are never read.
-                    if (fEnemyScore > 0F && nCup < nScorePairSize)
+                    // Pairs past nPairCount keep stale data from earlier frames and are never read.
+                    if (fEnemyScore > 0F && nPairCount < nScorePairSize)
                     {
-                        m_enemyScorePairs[nCup].steeringAI = steeringAI;
-                        m_enemyScorePairs[nCup].fScore = fEnemyScore;
-                        nCup++;
+                        m_enemyScorePairs[nPairCount].steeringAI = steeringAI;
+                        m_enemyScorePairs[nPairCount].fScore = fEnemyScore;
+                        nPairCount++;
                     }
                 }
             }
 
             float fBestScore = float.MinValue;
             int i = 0;
-            int nBestCupIndex = 0;
+            int nBestPairIndex = 0;
             bool bFound = false;
             // Picks the highest remaining score and asks that enemy to accept being the target. A
             // refusal sets its score to float.MinValue; no score is greater than that, so it is
-            // never picked again. At most nCup attempts are made.
-            for (; !bFound && i < nCup; i++)
+            // never picked again. At most nPairCount attempts are made.
+            for (; !bFound && i < nPairCount; i++)
             {
                 fBestScore = float.MinValue;
-                nBestCupIndex = -1;
-                for (int j = 0; j < nCup; j++)
+                nBestPairIndex = -1;
+                for (int j = 0; j < nPairCount; j++)
                 {
                     float fEnemyScore = m_enemyScorePairs[j].fScore;
                     if (fEnemyScore > fBestScore)
                     {
                         fBestScore = fEnemyScore;
-                        nBestCupIndex = j;
+                        nBestPairIndex = j;
                     }
                 }
 
-                if (nBestCupIndex >= 0)
+                if (nBestPairIndex >= 0)
                 {
-                    bFound = m_enemyScorePairs[nBestCupIndex].steeringAI.m_enemyBase.ChooseMeForPlayerTarget();
+                    bFound = m_enemyScorePairs[nBestPairIndex].steeringAI.m_enemyBase.ChooseMeForPlayerTarget();
                     if (!bFound)
-                        m_enemyScorePairs[nBestCupIndex].fScore = float.MinValue;
+                        m_enemyScorePairs[nBestPairIndex].fScore = float.MinValue;
                 }
             }
 
@@ -664,7 +664,7 @@ public class TrafficManager : MonoBehaviour
 
         int nOverflow;
         float fNewBubblePathIndex = GetValidBubblePathIndex(fBubblePathIndex, out nOverflow);
-        int nCurrentBubbleIndex = m_trafficBubbles.Length; //its a cyclic array
+        int nBubbleCount = m_trafficBubbles.Length; //its a cyclic array
         int nNewBubbleIndex = m_trafficBubbles.IndexOf(instance.bubble) + nOverflow;
 
         // The instance index keeps its unwrapped value in these branches. Only the last branch
@@ -675,7 +675,7 @@ public class TrafficManager : MonoBehaviour
             instance.fLaneIndex = instance.m_fInitLaneIndex;
             pnj.UpdateGlobalPathIndex();
         }
-        else if (nNewBubbleIndex >= nCurrentBubbleIndex) //same
+        else if (nNewBubbleIndex >= nBubbleCount) //same
         {
             // Past the end of the last bubble, the AI is pulled back inside it instead of moving
             // on. With PathIndexPerBubble 16, an index of 17.3 wraps to 1.3, and 17.3 - (1.3 +
