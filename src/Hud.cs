@@ -584,13 +584,13 @@ public class Hud : MonoBehaviour
     {
         // Conflicts run 0 to 9. After the last one, difficulty goes up (up to HARD, value 2) and
         // play restarts at conflict 0; at HARD the conflict stays at 9.
-        const int nMaxConflictCount = 9;
+        const int nLastConflict = 9;
         // Read before selectedConflict is changed, so the end cutscene follows the race that was
         // just finished.
-        bool bIsLastRace = m_context.selectedConflict == nMaxConflictCount;
+        bool bIsLastRace = m_context.selectedConflict == nLastConflict;
         int nDifficulty = (int)m_context.m_difficulty;
 
-        if (m_context.selectedConflict < nMaxConflictCount)
+        if (m_context.selectedConflict < nLastConflict)
             m_context.selectedConflict++;
         else if (nDifficulty < (int)DifficultyLevel.HARD) // progress in levels of difficulty
         {

@@ -20,7 +20,7 @@ public class RewardsBoxtexts : MonoBehaviour
 	// Methods
 	public IEnumerator ShowRewardsMenu(IList<string> ilChangePlayerRewards)
 	{	
-		int[] ntSizeOfArray = new int[2];
+		int[] ntSizeOfArray;
 		transform.parent.FindChild( "EndBoxPanel" ).gameObject.SetActiveRecursively(false);
 		gameObject.SetActiveRecursively(true);
 		Color invisible = new Color(1f,1f,1f,0);
@@ -83,8 +83,6 @@ public class RewardsBoxtexts : MonoBehaviour
         int nRewardIndex = -1;
         int nPreviousPackedIndex = -1;
         
-        string[] strTextTemp = new string[4];
-        
         if( ilChangePlayerRewards != null )
             size = ilChangePlayerRewards.Count;
         else
@@ -107,9 +105,7 @@ public class RewardsBoxtexts : MonoBehaviour
 
             if (nRewardIndex < 4 && nPackedIndex != -1 && nPreviousPackedIndex != nPackedIndex)
             {
-                strTextTemp[nPackedIndex] = m_RewardsTitleKeys[nRewardIndex];
-                strTextTemp[nPackedIndex] = lwLangManager.GetInstance().GetString("str_end_" + strTextTemp[nPackedIndex]);
-                 m_RewardsTitleArray[nPackedIndex].text = strTextTemp[nPackedIndex];
+                m_RewardsTitleArray[nPackedIndex].text = lwLangManager.GetInstance().GetString("str_end_" + m_RewardsTitleKeys[nRewardIndex]);
                 nTitleArrayCounter++;
             }
 
